@@ -1,0 +1,26 @@
+namespace ALTENOR {
+	using System;
+	
+	
+	using System.Windows.Forms;
+	
+	
+	using ALTENOR.Data;
+	
+	using WeifenLuo.WinFormsUI.Docking;
+	
+	/// <summary>
+	/// Layout must match the Win32 FLASHWINFO struct; cbSize must equal Marshal.SizeOf of this
+	/// struct.
+	/// </summary>
+	public struct FLASHWINFO
+	{
+		public uint cbSize;
+		public IntPtr hwnd;
+		public uint dwFlags;
+		public uint uCount;
+		public uint dwTimeout;
+	}
+	
+	public delegate void NamedColorChangedEventHandler(object sender, NamedColor color);
+}
