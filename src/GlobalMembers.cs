@@ -21,6 +21,4 @@ namespace ALTENOR {
 		public uint uCount;
 		public uint dwTimeout;
 	}
-	
-	public delegate void NamedColorChangedEventHandler(object sender, NamedColor color);
 }

@@ -2199,6 +2199,8 @@ namespace ALTENOR
             this.wireframeRenderingToolStripMenuItem = new ToolStripMenuItem();
             this.openGLToolStripMenuItem = new ToolStripMenuItem();
             this.dockPanel = new DockPanel();
+            // DockPanelSuite 3.x shows no content without a theme; this is the stand-in of stubs/Docking.
+            this.dockPanel.Theme = new ALTENOR.Stubs.Docking.PlainDockTheme();
             this.menuStrip = new MenuStrip();
             this.myJobsToolStripMenuItem = new ToolStripMenuItem();
             this.recentJobsToolStripMenuItem = new ToolStripMenuItem();

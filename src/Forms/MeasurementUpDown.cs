@@ -1,0 +1,225 @@
+using System;
+using System.ComponentModel;
+using ALTENOR.Presentation;
+
+namespace ALTENOR.Forms
+{
+    /// <summary>
+    /// An up-down box for a length. The program works in metres (MetricValue, MetricMin,
+    /// MetricMax); the box shows the value in the unit of its UnitConverter, or in metres when it
+    /// has none.
+    /// </summary>
+    public class MeasurementUpDown : NumericUpDownEx
+    {
+        // Doubles beyond this do not fit a decimal; (decimal)double would throw.
+        private const double DecimalLimit = 7.9e28;
+
+        private UnitConverter unitConverter;
+        private double metricValue;
+        private double metricMin;
+        private double metricMax = 100;
+        // Set while this class itself moves Value, so OnValueChanged does not take the shown
+        // (rounded, maybe other-unit) number back as a user edit.
+        private bool settingValue;
+
+        /// <summary>
+        /// Raised when MetricValue changes, by the user or by code. Data bindings to
+        /// "MetricValue" with DataSourceUpdateMode.OnPropertyChanged push on this event.
+        /// </summary>
+        public event EventHandler MetricValueChanged;
+
+        [DefaultValue(null)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public UnitConverter UnitConverter
+        {
+            get { return this.unitConverter; }
+            set
+            {
+                this.unitConverter = value;
+                // The range and the shown value are both recomputed in the new unit.
+                this.UpdateRangeAndValue();
+            }
+        }
+
+        [Bindable(true)]
+        [DefaultValue(0D)]
+        public double MetricValue
+        {
+            get { return this.metricValue; }
+            set
+            {
+                double oldValue = this.metricValue;
+                decimal shown = ToDecimal(this.ToTargetUnit(value));
+                // The box refuses values outside its range, so the value is held to the nearest
+                // bound, in metres as well as on screen.
+                if (shown < this.Minimum)
+                {
+                    shown = this.Minimum;
+                    value = this.metricMin;
+                }
+                else if (shown > this.Maximum)
+                {
+                    shown = this.Maximum;
+                    value = this.metricMax;
+                }
+                // The field is set before Value, so ValueChanged handlers read the new metres.
+                this.metricValue = value;
+                this.SetShownValue(shown);
+                if (oldValue != this.metricValue)
+                {
+                    this.OnMetricValueChanged(EventArgs.Empty);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The lowest value in metres.
+        /// </summary>
+        [DefaultValue(0D)]
+        public double MetricMin
+        {
+            get { return this.metricMin; }
+            set
+            {
+                this.metricMin = value;
+                this.UpdateRangeAndValue();
+            }
+        }
+
+        /// <summary>
+        /// The highest value in metres. +Infinity and double.MaxValue mean no ceiling; they are
+        /// held to the largest decimal on screen.
+        /// </summary>
+        [DefaultValue(100D)]
+        public double MetricMax
+        {
+            get { return this.metricMax; }
+            set
+            {
+                this.metricMax = value;
+                this.UpdateRangeAndValue();
+            }
+        }
+
+        protected override void OnValueChanged(EventArgs e)
+        {
+            if (this.settingValue)
+            {
+                base.OnValueChanged(e);
+                return;
+            }
+            // The user changed the number: the metres follow it.
+            this.metricValue = this.ShownToMetric(this.Value);
+            base.OnValueChanged(e);
+            this.OnMetricValueChanged(EventArgs.Empty);
+        }
+
+        protected virtual void OnMetricValueChanged(EventArgs e)
+        {
+            if (this.MetricValueChanged != null)
+            {
+                this.MetricValueChanged(this, e);
+            }
+        }
+
+        /// <summary>
+        /// Sets Minimum and Maximum from the metric bounds and shows the value again. A value
+        /// outside the new bounds is held to the nearest one.
+        /// </summary>
+        private void UpdateRangeAndValue()
+        {
+            double oldValue = this.metricValue;
+            if (this.metricMin <= this.metricMax)
+            {
+                this.metricValue = Math.Max(this.metricMin, Math.Min(this.metricMax, this.metricValue));
+            }
+            this.settingValue = true;
+            try
+            {
+                // NumericUpDown moves the other bound when one passes it, so this order works
+                // whichever way the range moves.
+                this.Minimum = ToDecimal(this.ToTargetUnit(this.metricMin));
+                this.Maximum = ToDecimal(this.ToTargetUnit(this.metricMax));
+                this.Value = this.Clamp(ToDecimal(this.ToTargetUnit(this.metricValue)));
+            }
+            finally
+            {
+                this.settingValue = false;
+            }
+            if (oldValue != this.metricValue)
+            {
+                this.OnMetricValueChanged(EventArgs.Empty);
+            }
+        }
+
+        private void SetShownValue(decimal shown)
+        {
+            this.settingValue = true;
+            try
+            {
+                this.Value = shown;
+            }
+            finally
+            {
+                this.settingValue = false;
+            }
+        }
+
+        /// <summary>
+        /// A shown value on a bound gives the bound itself, so stepping to the end of the range
+        /// reaches the exact limit rather than its rounded conversion.
+        /// </summary>
+        private double ShownToMetric(decimal shown)
+        {
+            if (shown == this.Minimum)
+            {
+                return this.metricMin;
+            }
+            if (shown == this.Maximum)
+            {
+                return this.metricMax;
+            }
+            return this.FromTargetUnit((double)shown);
+        }
+
+        private decimal Clamp(decimal shown)
+        {
+            if (shown < this.Minimum)
+            {
+                return this.Minimum;
+            }
+            if (shown > this.Maximum)
+            {
+                return this.Maximum;
+            }
+            return shown;
+        }
+
+        private double ToTargetUnit(double metres)
+        {
+            return this.unitConverter != null ? this.unitConverter.ToTargetUnit(metres) : metres;
+        }
+
+        private double FromTargetUnit(double shown)
+        {
+            return this.unitConverter != null ? this.unitConverter.FromTargetUnit(shown) : shown;
+        }
+
+        private static decimal ToDecimal(double value)
+        {
+            if (double.IsNaN(value))
+            {
+                return 0m;
+            }
+            if (value >= DecimalLimit)
+            {
+                return decimal.MaxValue;
+            }
+            if (value <= -DecimalLimit)
+            {
+                return decimal.MinValue;
+            }
+            return (decimal)value;
+        }
+    }
+}
