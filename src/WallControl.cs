@@ -272,6 +272,7 @@ namespace ALTENOR
             this.insertFramedOpeningToolStripSplitButton.Enabled = flag;
             this.insertWindowOpeningToolStripSplitButton.Enabled = flag;
             this.addWideOpeningToolStripMenuItem.Enabled = flag;
+            this.deleteToolStripButton.Enabled = flag; // a read-only job returns below, so delete is turned off here too
             if (!flag)
                 return;
             // Without a selection only bay insertion stays enabled, since the other actions need a
