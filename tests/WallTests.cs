@@ -315,5 +315,182 @@ namespace ALTENOR.Tests
                 Assert.Same(wideOpening, bay.WideOpening);
             }
         }
+        [Fact]
+        public void DeleteOpeningsAndMergeEndBaysInward()
+        {
+            using (MainForm form = StartTests.Start("sales", "sales"))
+            {
+                Building building = Jp(form).SelectedBuilding;
+                EndWall left = building.LeftWall;
+                left.Bays[1].FramedOpenings.Add(new FramedOpening { Offset = 1, Width = 1, Top = 2 });
+                left.Bays[1].FramedOpenings.Add(new FramedOpening { Offset = 3, Width = 1, Top = 2 });
+                left.EndWallBays[1].WideOpening = new WideOpening();
+                WallControl wall = Wall(form, Side.Left);
+                Select<FramedOpeningControl>(wall, 1, 1);
+                Press(wall, "deleteToolStripButton");
+                Select<WideOpeningControl>(wall, 1, 1);
+                Press(wall, "deleteToolStripButton");
+                Assert.Null(left.EndWallBays[1].WideOpening);
+                Select<BayControl>(wall, 0);
+                Press(wall, "deleteToolStripButton");
+                Assert.Equal(9.144, left.Bays.Single().Width, 6);
+                Assert.Equal(5.572, left.Bays[0].FramedOpenings.Single().Offset, 6);
+                Assert.Equal("Bay 1:", Shown(Tree(wall).Nodes.Single().Control, "bayIdLabel"));
+                using (Answer answer = new Answer(DialogResult.OK))
+                {
+                    Select<BayControl>(wall, 0);
+                    Press(wall, "deleteToolStripButton");
+                    Assert.Equal("Cannot remove bay, at least one bay must remain.", answer.Single().Split('|')[2]);
+                }
+                Assert.Single(left.Bays);
+            }
+        }
+
+        [Theory]
+        [InlineData(DialogResult.Yes, 8.128, 5.064, 1)]
+        [InlineData(DialogResult.No, 8.128, 1, 5.064)]
+        [InlineData(DialogResult.Cancel, 4.064, 1, 1)]
+        [InlineData(DialogResult.OK, 6.096, 1, 1)]
+        public void DeleteMiddleSideWallBayAsksWhichNeighbourTakesIt(DialogResult result, double merged, double backOffset, double frontOffset)
+        {
+            using (MainForm form = StartTests.Start("sales", "sales"))
+            {
+                Building building = Jp(form).SelectedBuilding;
+                if (result == DialogResult.OK)
+                {
+                    building.Length = 18.288;
+                }
+                building.RoofBays[0].BackBay.FramedOpenings.Add(new FramedOpening { Offset = 1, Width = 1, Top = 2 });
+                building.RoofBays[2].FrontBay.FramedOpenings.Add(new FramedOpening { Offset = 1, Width = 1, Top = 2 });
+                WallControl wall = Wall(form, Side.Front);
+                Select<BayControl>(wall, result == DialogResult.OK ? 0 : 1);
+                using (Answer answer = new Answer(result))
+                {
+                    Press(wall, "deleteToolStripButton");
+                    Assert.Equal(result == DialogResult.OK ? "Cannot merge with bay, the resulting bay width would exceed the maximum width." : "Remove bay",
+                        answer.Single().Split('|')[result == DialogResult.OK ? 2 : 1]);
+                }
+                Assert.Equal(merged, building.RoofBays.Max(roofBay => roofBay.Width), 6);
+                Assert.Equal(backOffset, building.RoofBays[0].BackBay.FramedOpenings[0].Offset, 6);
+                Assert.Equal(frontOffset, building.RoofBays.Last().FrontBay.FramedOpenings[0].Offset, 6);
+                Assert.Equal(building.RoofBays.Count, Tree(wall).Nodes.Count);
+            }
+        }
+
+        [Fact]
+        public void EditBayWidthElevationAndOpen()
+        {
+            using (MainForm form = StartTests.Start("sales", "sales"))
+            {
+                Building building = Jp(form).SelectedBuilding;
+                WallControl wall = Wall(form, Side.Left);
+                BayControl row = Select<BayControl>(wall, 0);
+                MeasurementUpDown width = F<MeasurementUpDown>(row, "bayWidthUpDown");
+                Assert.Equal(15m, width.Value);
+                Type(row, "bayWidthUpDown", 3.048);
+                Assert.Equal(new[] { 3.048, 6.096 }, building.LeftWall.Bays.Select(bay => Math.Round(bay.Width, 6)));
+                Assert.Equal(20m, F<MeasurementUpDown>(Tree(wall).Nodes[1].Control, "bayWidthUpDown").Value);
+
+                // Focus narrows the range to what the other bays allow; leaving clears it.
+                width.Focus();
+                Assert.Equal(new[] { 0.3048, 8.8392 }, new[] { width.MetricMin, width.MetricMax }.Select(v => Math.Round(v, 6)));
+                MeasurementUpDown elevation = F<MeasurementUpDown>(row, "elevationUpDown");
+                elevation.Focus();
+                Assert.Equal(double.PositiveInfinity, width.MetricMax);
+                Assert.Equal(3.048 - 0.6096, elevation.MetricMax, 6);
+                Type(row, "elevationUpDown", 1);
+                Assert.Equal(1, building.LeftWall.Bays[0].Elevation);
+                F<CheckBox>(row, "isOpenCheckBox").Checked = true;
+                Assert.True(building.LeftWall.Bays[0].IsOpen);
+
+                // With a centre bay the other two share the change alike.
+                SetBays(building.LeftWall, 3, 3.144, 3);
+                Type(Select<BayControl>(wall, 1), "bayWidthUpDown", 4.144);
+                Assert.Equal(new[] { 2.5, 4.144, 2.5 }, building.LeftWall.Bays.Select(bay => Math.Round(bay.Width, 6)));
+            }
+        }
+
+        [Theory]
+        [InlineData(Side.Front, 9.144, "Invalid bay width, one or more other bays have width constraints.")]
+        [InlineData(Side.Left, 5.572, "Invalid bay width, one or more openings' dimensions are constrained by the roof.")]
+        [InlineData(Side.Right, 4, "ValidationMessagesDialog")]
+        public void BayWidthIsRefused(Side side, double value, string message)
+        {
+            using (MainForm form = StartTests.Start("sales", "sales"))
+            {
+                Building building = Jp(form).SelectedBuilding;
+                building.LeftWall.Bays[1].FramedOpenings.Add(new FramedOpening { Offset = 0, Width = 1, Top = 3.9 });
+                building.RightWall.Bays[1].ParapetHeight = 2;
+                WallControl wall = Wall(form, side);
+                BayControl row = Select<BayControl>(wall, 0);
+                double[] widths = building.GetWall(side).Bays.Select(bay => bay.Width).ToArray();
+                using (Answer answer = new Answer(DialogResult.OK))
+                {
+                    Type(row, "bayWidthUpDown", value);
+                    Assert.Contains(message, answer.Single());
+                }
+                Assert.Equal(widths, building.GetWall(side).Bays.Select(bay => bay.Width));
+                Assert.Equal(widths[0], F<MeasurementUpDown>(row, "bayWidthUpDown").MetricValue);
+            }
+        }
+
+        [Fact]
+        public void EditOpeningThroughTheRoofCheckAndPickADoor()
+        {
+            using (MainForm form = StartTests.Start("sales", "sales"))
+            {
+                Building building = Jp(form).SelectedBuilding;
+                WallControl wall = Wall(form, Side.Left);
+                Select<BayControl>(wall, 0);
+                Press(wall, "insertFramedOpeningRightToolStripMenuItem");
+                FramedOpeningControl row = (FramedOpeningControl)Tree(wall).SelectedNode.Control;
+                FramedOpening door = row.FramedOpening;
+                ComboBox doors = row.DoorTypeComboBox;
+                Assert.Equal(new[] { "No door", "Standard door", "Walk-in door", "Roll-up door", "Walk door (not available for this size)", "Roll-up door ($1,280.92)" },
+                    doors.Items.Cast<object>().Select(item => item.ToString()));
+                doors.SelectedIndex = 5;
+                Assert.Equal(DoorType.Standard, door.DoorType);
+                Assert.Equal(1150m, door.Door.Cost);
+                doors.SelectedIndex = 2;
+                Assert.Equal(DoorType.WalkIn, door.DoorType);
+                Assert.Null(door.Door);
+                Assert.False(F<MeasurementUpDown>(row, "sillHeightUpDown").Enabled);
+
+                Type(row, "offsetUpDown", 1);
+                MeasurementUpDown top = F<MeasurementUpDown>(row, "heightUpDown");
+                top.Focus();
+                // The roof rises from 10' at the back corner: 10' 3" over the opening's left edge.
+                Assert.Equal(new[] { 0.3048, 3.298 }, new[] { top.MetricMin, top.MetricMax }.Select(v => Math.Round(v, 6)));
+                Type(row, "heightUpDown", 3.2);
+                Assert.Equal(3.2, door.Top);
+                using (Answer answer = new Answer(DialogResult.OK))
+                {
+                    Type(row, "offsetUpDown", 0.5);
+                    Assert.Contains("constrained by the roof", answer.Single());
+                }
+                Assert.Equal(1, door.Offset);
+                Assert.Equal(1, F<MeasurementUpDown>(row, "offsetUpDown").MetricValue);
+                Type(row, "widthUpDown", 2);
+                F<ComboBox>(row, "framedOpeningTypeComboBox").SelectedValue = FramedOpeningType.JambsOnly;
+                F<ComboBox>(row, "framedOpeningTypeComboBox").DataBindings[0].WriteValue();
+                Assert.Equal(FramedOpeningType.JambsOnly, door.FramedOpeningType);
+                F<Button>(row, "centerButton").PerformClick();
+                Assert.Equal(new[] { 1.286, 2 }, new[] { door.Offset, door.Width }.Select(v => Math.Round(v, 6)));
+            }
+        }
+
+        [Fact]
+        public void HelpButtonShowsWhatTheButtonsDo()
+        {
+            using (MainForm form = StartTests.Start("sales", "sales"))
+            {
+                WallControl wall = Wall(form, Side.Left);
+                Press(wall, "helpToolStripButton");
+                Popup popup = F<Popup>(wall, "tooltip");
+                Assert.True(popup.Visible);
+                string text = F<Label>(((ToolStripControlHost)popup.Items[0]).Control, "textLabel").Text;
+                Assert.All(new[] { "Bay", "Door opening", "Window opening", "Wide opening", "Delete" }, name => Assert.Contains(name + ":", text));
+            }
+        }
     }
 }

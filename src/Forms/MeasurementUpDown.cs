@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Windows.Forms;
 using ALTENOR.Presentation;
 
 namespace ALTENOR.Forms
@@ -21,12 +23,18 @@ namespace ALTENOR.Forms
         // Set while this class itself moves Value, so OnValueChanged does not take the shown
         // (rounded, maybe other-unit) number back as a user edit.
         private bool settingValue;
+        private readonly List<INotifyPropertyChanged> notifyingSources = new List<INotifyPropertyChanged>();
 
         /// <summary>
         /// Raised when MetricValue changes, by the user or by code. Data bindings to
         /// "MetricValue" with DataSourceUpdateMode.OnPropertyChanged push on this event.
         /// </summary>
         public event EventHandler MetricValueChanged;
+
+        public MeasurementUpDown()
+        {
+            this.DataBindings.CollectionChanged += new CollectionChangeEventHandler(this.DataBindings_CollectionChanged);
+        }
 
         [DefaultValue(null)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -112,6 +120,39 @@ namespace ALTENOR.Forms
             this.metricValue = this.ShownToMetric(this.Value);
             base.OnValueChanged(e);
             this.OnMetricValueChanged(EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Mono's bindings to a plain object follow its XxxChanged events only, not PropertyChanged,
+        /// so the box listens itself: a value its source refused or moved is shown again.
+        /// </summary>
+        private void DataBindings_CollectionChanged(object sender, CollectionChangeEventArgs e)
+        {
+            foreach (INotifyPropertyChanged source in this.notifyingSources)
+            {
+                source.PropertyChanged -= new PropertyChangedEventHandler(this.source_PropertyChanged);
+            }
+            this.notifyingSources.Clear();
+            foreach (Binding binding in this.DataBindings)
+            {
+                INotifyPropertyChanged source = binding.DataSource as INotifyPropertyChanged;
+                if (source != null && !this.notifyingSources.Contains(source))
+                {
+                    source.PropertyChanged += new PropertyChangedEventHandler(this.source_PropertyChanged);
+                    this.notifyingSources.Add(source);
+                }
+            }
+        }
+
+        private void source_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            foreach (Binding binding in this.DataBindings)
+            {
+                if (binding.DataSource == sender && binding.BindingMemberInfo.BindingField == e.PropertyName)
+                {
+                    binding.ReadValue();
+                }
+            }
         }
 
         protected virtual void OnMetricValueChanged(EventArgs e)
