@@ -28,7 +28,6 @@ namespace ALTENOR.Tests
 
         private static double[] R(IEnumerable<double> values) => values.Select(v => Math.Round(v, 4)).ToArray();
 
-        /// <summary>Picks the side in the shown box as a user does.</summary>
         private static WallControl Wall(MainForm form, Side side)
         {
             F<ToolStripComboBox>(Shown(form, "wall"), "buildingSideToolStripComboBox").SelectedIndex = (int)side;
@@ -50,14 +49,14 @@ namespace ALTENOR.Tests
 
         private static string Lbl(Control row, string label) => F<Label>(row, label + "Label").Text;
 
-        /// <summary>Sets an up-down as typed and leaves it, so its binding writes the value.</summary>
+        /// <summary>Sets an up-down and leaves it, so its binding writes.</summary>
         private static void Type(Control row, string name, double value)
         {
             Box(row, name).MetricValue = value;
             Box(row, name).DataBindings.Cast<Binding>().ToList().ForEach(binding => binding.WriteValue());
         }
 
-        /// <summary>Answers the modal window the action opens (a message box is a form on Mono): its type, title and texts.</summary>
+        /// <summary>Answers the modal window the action opens (a message box is a form on Mono).</summary>
         private static string Modal(Action act, DialogResult result = DialogResult.OK)
         {
             List<string> shown = new List<string>();
@@ -145,7 +144,7 @@ namespace ALTENOR.Tests
             Assert.Same(b.RoofBays[1].FrontBay, ((BayControl)Tree(front).SelectedNode.Control).Bay);
             Assert.Equal("Bay 4:", Lbl(Tree(front).Nodes[3].Control, "bayId"));
 
-            // The back wall lists the roof bays from the other end.
+            // The back wall runs the other way.
             var back = Wall(form, Side.Back);
             Sel<BayControl>(back, 0);
             Press(back, "insertBayLeft");
@@ -321,19 +320,20 @@ namespace ALTENOR.Tests
             Assert.Null(door.Door);
             Assert.False(Box(row, "sillHeight").Enabled);
 
-            Type(row, "offset", 1);
             var offset = Box(row, "offset");
             offset.Focus();
             Assert.Equal(new[] { 0.4572, 2.1336 }, R(new[] { offset.MetricMin, offset.MetricMax }));
+            offset.Controls.OfType<TextBox>().Single().Text = "3"; // typed in feet
+            offset.DataBindings[0].WriteValue();
             var top = Box(row, "height");
             top.Focus();
-            // The roof rises from 10' at the back corner: 10' 3" over the opening's left edge.
-            Assert.Equal(new[] { 0.3048, 3.298 }, R(new[] { top.MetricMin, top.MetricMax }));
+            // The roof is 10' at the back corner, 10' 9" over the opening's left edge.
+            Assert.Equal(new[] { 0.3048, 3.2766 }, R(new[] { top.MetricMin, top.MetricMax }));
             Type(row, "height", 3.2);
             Assert.Contains("constrained by the roof", Modal(() => Type(row, "offset", 0.5)));
-            Assert.Equal(new[] { 1.0, 1.0 }, new[] { door.Offset, offset.MetricValue });
+            Assert.Equal(new[] { 0.9144, 0.9144 }, R(new[] { door.Offset, offset.MetricValue }));
             Box(row, "width").Focus();
-            Assert.Equal(3.572, Box(row, "width").MetricMax, 6);
+            Assert.Equal(3.6576, Box(row, "width").MetricMax, 6);
             Type(row, "width", 2);
             var type = F<ComboBox>(row, "framedOpeningTypeComboBox");
             type.SelectedValue = FramedOpeningType.JambsOnly;

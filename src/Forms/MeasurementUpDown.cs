@@ -53,7 +53,16 @@ namespace ALTENOR.Forms
         [DefaultValue(0D)]
         public double MetricValue
         {
-            get { return this.metricValue; }
+            get
+            {
+                // Typed text reaches Value only when the box is left, after a binding has read
+                // this on Validating; so it is taken in here.
+                if (this.UserEdit)
+                {
+                    this.ValidateEditText();
+                }
+                return this.metricValue;
+            }
             set
             {
                 double oldValue = this.metricValue;
