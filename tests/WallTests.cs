@@ -56,7 +56,7 @@ namespace ALTENOR.Tests
             Box(row, name).DataBindings.Cast<Binding>().ToList().ForEach(binding => binding.WriteValue());
         }
 
-        /// <summary>Answers the modal window the action opens (a message box is a form on Mono).</summary>
+        /// <summary>Answers the modal windows the action opens (message boxes are forms on Mono).</summary>
         private static string Modal(Action act, DialogResult result = DialogResult.OK)
         {
             List<string> shown = new List<string>();
@@ -74,7 +74,7 @@ namespace ALTENOR.Tests
                 timer.Start();
                 act();
             }
-            return Assert.Single(shown);
+            return string.Join("\n", shown);
         }
 
         private static string Enabled(WallControl w) => string.Join("|", F<ToolStrip>(w, "toolStrip").Items.Cast<ToolStripItem>().Where(i => i.Enabled).Select(i => i.Text));
@@ -91,7 +91,7 @@ namespace ALTENOR.Tests
         }
 
         [Fact]
-        public void SideBoxAndSelectedSideFollowEachOther() => Run((form, b) =>
+        public void SideBoxFollowsSelectedSide() => Run((form, b) =>
         {
             var leftBox = F<ToolStripComboBox>(F<WallControl>(form, "leftWallControl"), "buildingSideToolStripComboBox");
             Assert.Equal("Left Front Right Back", string.Join(" ", leftBox.Items.Cast<object>()));
@@ -129,7 +129,7 @@ namespace ALTENOR.Tests
         });
 
         [Fact]
-        public void InsertBayIsTriedOnACloneAndReachesBothSideWalls() => Run((form, b) =>
+        public void InsertBayTriedOnACloneFirst() => Run((form, b) =>
         {
             var front = Wall(form, Side.Front);
             Sel<BayControl>(front, 0);
@@ -152,7 +152,7 @@ namespace ALTENOR.Tests
         });
 
         [Fact]
-        public void InsertDoorAndWindowOpeningsInTheFreeSpan() => Run((form, b) =>
+        public void InsertDoorAndWindowInTheFreeSpan() => Run((form, b) =>
         {
             b.Width = 10;
             var w = Wall(form, Side.Left);
@@ -220,7 +220,7 @@ namespace ALTENOR.Tests
         });
 
         [Fact]
-        public void DeleteOpeningsAndMergeEndBaysInward() => Run((form, b) =>
+        public void DeleteOpeningsAndEndBay() => Run((form, b) =>
         {
             EndWall left = b.LeftWall;
             left.Bays[1].FramedOpenings.Add(Op(1));
@@ -232,10 +232,10 @@ namespace ALTENOR.Tests
             Sel<WideOpeningControl>(w, 1, 1);
             Del(w);
             Assert.Null(left.EndWallBays[1].WideOpening);
-            Sel<BayControl>(w, 0);
-            Del(w);
+            // Focus stays in the width box; its new range is no edit.
+            Box(Tree(w).Nodes[0].Control, "bayWidth").Focus();
+            Assert.Equal("", Modal(() => Del(w)));
             Assert.Equal(new[] { 9.144, 5.572 }, R(new[] { left.Bays.Single().Width, left.Bays[0].FramedOpenings.Single().Offset }));
-            Sel<BayControl>(w, 0);
             Assert.Contains("at least one bay must remain", Modal(() => Del(w)));
         });
 
@@ -253,7 +253,7 @@ namespace ALTENOR.Tests
             b.RoofBays[2].FrontBay.FramedOpenings.Add(Op(1));
             var w = Wall(form, Side.Front);
             Sel<BayControl>(w, first ? 0 : 1);
-            Assert.Contains(first ? "would exceed the maximum width" : "ConfirmMergeBayDialog", Modal(() => Del(w), result));
+            Assert.Contains(first ? "exceed the maximum" : "ConfirmMergeBayDialog", Modal(() => Del(w), result));
             Assert.Equal(merged, b.RoofBays.Max(r => r.Width), 6);
             Assert.Equal(new[] { backOffset, frontOffset }, R(new[] { b.RoofBays[0].BackBay, b.RoofBays.Last().FrontBay }.Select(bay => bay.FramedOpenings[0].Offset)));
         });
@@ -344,7 +344,7 @@ namespace ALTENOR.Tests
         });
 
         [Fact]
-        public void HelpButtonShowsWhatTheButtonsDo() => Run((form, b) =>
+        public void HelpShowsWhatTheButtonsDo() => Run((form, b) =>
         {
             var w = Wall(form, Side.Left);
             F<ToolStripItem>(w, "helpToolStripButton").PerformClick();

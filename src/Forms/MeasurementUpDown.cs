@@ -23,6 +23,8 @@ namespace ALTENOR.Forms
         // Set while this class itself moves Value, so OnValueChanged does not take the shown
         // (rounded, maybe other-unit) number back as a user edit.
         private bool settingValue;
+        // Set while a new range moves the value; that is no edit, so ValueChanged is not raised.
+        private bool changingRange;
         private readonly List<INotifyPropertyChanged> notifyingSources = new List<INotifyPropertyChanged>();
 
         /// <summary>
@@ -120,6 +122,10 @@ namespace ALTENOR.Forms
 
         protected override void OnValueChanged(EventArgs e)
         {
+            if (this.changingRange)
+            {
+                return;
+            }
             if (this.settingValue)
             {
                 base.OnValueChanged(e);
@@ -183,7 +189,7 @@ namespace ALTENOR.Forms
             {
                 this.metricValue = Math.Max(this.metricMin, Math.Min(this.metricMax, this.metricValue));
             }
-            this.settingValue = true;
+            this.changingRange = true;
             try
             {
                 // NumericUpDown moves the other bound when one passes it, so this order works
@@ -194,7 +200,7 @@ namespace ALTENOR.Forms
             }
             finally
             {
-                this.settingValue = false;
+                this.changingRange = false;
             }
             if (oldValue != this.metricValue)
             {
