@@ -1503,10 +1503,12 @@ namespace ALTENOR
 			DORVERIOSettingsDialog dialog = new DORVERIOSettingsDialog(DORVERIOSettings.Instance);
 			if (dialog.ShowDialog() == DialogResult.OK)
 			{
-				// The settings are saved before the new render type is applied to the view.
+				// The settings are saved before the new render type is applied to the view and
+				// shown on the status bar.
 				DORVERIOSettings.Instance.CopyFrom(dialog.ChangedSettings);
 				DORVERIOSettings.Instance.Save();
 				viewControl.RenderType = DORVERIOSettings.Instance.RenderType;
+				UpdateRenderTypeLabel();
 			}
 		}
 
