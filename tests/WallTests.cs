@@ -351,6 +351,8 @@ namespace ALTENOR.Tests
             Popup popup = F<Popup>(w, "tooltip");
             Assert.True(popup.Visible);
             Assert.Matches("(?s)^Bay:.*Door opening:.*Window opening:.*Wide opening:.*Delete:", F<Label>(((ToolStripControlHost)popup.Items[0]).Control, "textLabel").Text);
+            // Left open, Mono's finalizer would dispose its control off the UI thread.
+            popup.Dispose();
         });
     }
 }

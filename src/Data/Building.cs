@@ -238,15 +238,17 @@ namespace ALTENOR.Data
 
         /// <summary>
         /// A single slope rises from the front eave over the whole width; an A-gable from each
-        /// side wall's eave to the ridge at mid width.
+        /// side wall's eave to the ridge.
         /// </summary>
         public double GetRoofHeight(double distanceFromFront)
         {
-            if (this.IsSingleSlope() || distanceFromFront <= this.width / 2)
+            double frontPlane = this.FrontWall.EaveHeight + this.frontRoofSlope * distanceFromFront;
+            if (this.IsSingleSlope())
             {
-                return this.FrontWall.EaveHeight + this.frontRoofSlope * distanceFromFront;
+                return frontPlane;
             }
-            return this.BackWall.EaveHeight + this.backRoofSlope * (this.width - distanceFromFront);
+            // The ridge is where the two roof planes meet: mid width only for equal eaves and slopes.
+            return Math.Min(frontPlane, this.BackWall.EaveHeight + this.backRoofSlope * (this.width - distanceFromFront));
         }
 
         /// <summary>
