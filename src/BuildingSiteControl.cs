@@ -37,9 +37,14 @@ namespace ALTENOR {
 
 			this.jobPresentation.JobInstanceChanged += delegate { this.SetJob(); };
 			this.jobPresentation.ReadOnlyChanged += delegate { this.EnableControlsIfAppropriate(); };
-			// The customer tab edits the site zip code too while the customer is the site person,
-			// and any edit reaches the job's Modified event.
-			this.jobPresentation.Modified += delegate { this.UpdateSiteZipCodeData(); };
+			// The customer tab edits the site person too while the customer is the site person, and
+			// any edit reaches the job's Modified event. Mono's BindingSource does not hear the
+			// item's XxxChanged events as .NET's does, so the boxes are read again.
+			this.jobPresentation.Modified += delegate {
+				this.sitePersonBindingSource.ResetBindings(false);
+				this.addressBindingSource.ResetBindings(false);
+				this.UpdateSiteZipCodeData();
+			};
 		}
 
 		public void FocusOnControl(ValidationError error) {
@@ -137,15 +142,6 @@ namespace ALTENOR {
 			}
 		}
 
-		private void BuildingSiteControl_VisibleChanged(object sender, EventArgs e) {
-			if (this.Visible && this.job != null) {
-				// The customer tab may have changed the shared person while this tab was hidden.
-				this.sitePersonBindingSource.ResetBindings(false);
-				this.addressBindingSource.ResetBindings(false);
-				this.UpdateSiteZipCodeData();
-			}
-		}
-
 		private void job_PersonChanged(object sender, EventArgs e) {
 			this.SetupDataBindings();
 		}
@@ -212,7 +208,6 @@ namespace ALTENOR {
 			this.AutoScaleMode = AutoScaleMode.Font;
 			this.Name = "BuildingSiteControl";
 			this.Size = new Size(370, 142);
-			this.VisibleChanged += new EventHandler(this.BuildingSiteControl_VisibleChanged);
 			((ISupportInitialize)(this.sitePersonBindingSource)).EndInit();
 			((ISupportInitialize)(this.addressBindingSource)).EndInit();
 			this.ResumeLayout(false);

@@ -27,6 +27,9 @@ namespace ALTENOR {
 			this.jobPresentation.JobInstanceChanged += delegate { this.SetupDataBindings(); };
 			this.jobPresentation.SelectedBuildingChanged += delegate { this.SetupDataBindings(); };
 			this.jobPresentation.ReadOnlyChanged += delegate { this.EnableControlsIfAppropriate(); };
+			// Mono's BindingSource does not hear the item's XxxChanged events as .NET's does, so
+			// the boxes are read again after any change of the job.
+			this.jobPresentation.Modified += delegate { this.buildingBindingSource.ResetBindings(false); };
 		}
 
 		public void FocusOnControl(ValidationError error) {

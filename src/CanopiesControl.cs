@@ -31,6 +31,12 @@ namespace ALTENOR {
 			this.jobPresentation.JobInstanceChanged += delegate { this.SetBuilding(); };
 			this.jobPresentation.SelectedBuildingChanged += delegate { this.SetBuilding(); };
 			this.jobPresentation.ReadOnlyChanged += delegate { this.EnableControlsIfAppropriate(); };
+			// Mono's BindingSource does not hear the item's XxxChanged events as .NET's does, so
+			// the boxes are read again after any change of the job.
+			this.jobPresentation.Modified += delegate {
+				this.UpdateLimits();
+				this.canopyBindingSource.ResetBindings(false);
+			};
 		}
 
 		private Canopy SelectedCanopy {
@@ -79,12 +85,28 @@ namespace ALTENOR {
 		private void UpdateSelectedCanopy() {
 			Canopy canopy = this.SelectedCanopy;
 			if (canopy != null) {
+				// The last canopy's limits are lifted first, so they cut none of this one's sizes.
+				this.upDowns[0].MetricMax = this.upDowns[1].MetricMax = double.PositiveInfinity;
 				FormUtil.SetDataSource(this.canopyBindingSource, canopy);
+				this.UpdateLimits();
 			} else {
 				// The designer's empty source: the boxes keep their values and are disabled.
 				this.canopyBindingSource.DataSource = typeof(ALTENOR.Data.Canopy);
 			}
 			this.EnableControlsIfAppropriate();
+		}
+
+		/// <summary>
+		/// Keeps the selected canopy on its wall: the offset leaves room for the width and the
+		/// width for the offset.
+		/// </summary>
+		private void UpdateLimits() {
+			Canopy canopy = this.SelectedCanopy;
+			if (canopy != null) {
+				double wallWidth = this.building.GetWall(this.side).Width;
+				this.upDowns[0].MetricMax = Math.Max(wallWidth - canopy.Width, 0);
+				this.upDowns[1].MetricMax = Math.Max(wallWidth - canopy.Offset, this.upDowns[1].MetricMin);
+			}
 		}
 
 		private void EnableControlsIfAppropriate() {

@@ -30,6 +30,12 @@ namespace ALTENOR {
 
 			this.jobPresentation.JobInstanceChanged += delegate { this.SetJob(); };
 			this.jobPresentation.ReadOnlyChanged += delegate { this.EnableControlsIfAppropriate(); };
+			// Mono's BindingSource does not hear the item's XxxChanged events as .NET's does, so
+			// the boxes are read again after any change of the job.
+			this.jobPresentation.Modified += delegate {
+				this.customerBindingSource.ResetBindings(false);
+				this.addressBindingSource.ResetBindings(false);
+			};
 		}
 
 		public void FocusOnControl(ValidationError error) {

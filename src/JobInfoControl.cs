@@ -26,6 +26,12 @@ namespace ALTENOR {
 			// A save swaps in the saved revision, which carries the new job number.
 			this.jobPresentation.JobInstanceChanged += delegate { this.SetupDataBindings(); };
 			this.jobPresentation.ReadOnlyChanged += delegate { this.EnableControlsIfAppropriate(); };
+			// Mono's BindingSource does not hear the item's XxxChanged events as .NET's does, so
+			// the boxes are read again after any change of the job.
+			this.jobPresentation.Modified += delegate {
+				this.jobBindingSource.ResetBindings(false);
+				this.changeOrderBindingSource.ResetBindings(false);
+			};
 		}
 
 		public void FocusOnControl(ValidationError error) {

@@ -724,6 +724,7 @@ namespace ALTENOR
 		private void scene_Modified(object sender, EventArgs e)
 		{
 			InvalidateGraphicalControls();
+			UpdateLabels(); // The customer label follows the customer's name.
 		}
 		#endregion
 
