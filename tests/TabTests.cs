@@ -171,7 +171,7 @@ namespace ALTENOR.Tests
         [Theory]
         [InlineData(true, "Cannot add opening", 0)]
         [InlineData(false, null, 1)]
-        public void OpenWallIsSetOnTheOpeningsTabAndTheWallTabRefusesOpeningsInIt(bool open, string refusal, int windows)
+        public void OpenWallsAreSetOnTheOpeningsTabAndRefuseOpenings(bool open, string refusal, int windows)
         {
             WallBoxes[1].Checked = open;
             Assert.Equal(open, Building.IsWallOpen(Building.FrontWall));
