@@ -32,7 +32,7 @@ namespace ALTENOR {
 			this.jobPresentation.SelectedBuildingChanged += delegate { this.SetBuilding(); };
 			this.jobPresentation.ReadOnlyChanged += delegate { this.EnableControlsIfAppropriate(); };
 			// Mono's BindingSource does not hear the item's XxxChanged events as .NET's does, so
-			// the boxes are read again after any change of the job.
+			// the boxes are read again after any change of the job, which may move the limits too.
 			this.jobPresentation.Modified += delegate {
 				this.UpdateLimits();
 				this.canopyBindingSource.ResetBindings(false);
