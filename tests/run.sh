@@ -9,11 +9,15 @@ if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! command
     DEBIAN_FRONTEND=noninteractive apt-get install -y -qq mono-devel xvfb xauth libgdiplus >/dev/null
 fi
 dotnet build tests/DORVERIO.Tests.csproj -c Release -nologo -v q
-runner=$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48" -name xunit.console.exe | head -n 1)
+out=tests/bin/Release/net48
+# The runner runs beside the tests in their own process, with the program's settings as its
+# configuration: Mono's finalizers of undisposed tool strip hosts fail when an app domain unloads.
+cp "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/{xunit.console.exe,*.dll} "$out"/
+cp "$out"/DORVERIO.Tests.dll.config "$out"/xunit.console.exe.config
 # Windows Forms under Mono wants one UI thread, so the tests run one after another.
 export MONO_IOMAP=all
 set +e
-xvfb-run -a mono "$runner" tests/bin/Release/net48/DORVERIO.Tests.dll -parallel none -noshadow | tee /tmp/dorverio-tests.log
+xvfb-run -a mono "$out"/xunit.console.exe "$out"/DORVERIO.Tests.dll -parallel none -noshadow -noappdomain | tee /tmp/dorverio-tests.log
 status=${PIPESTATUS[0]}
 set -e
 # xunit's summary line as the plain "N passed, N failed" line.
