@@ -2174,6 +2174,15 @@ namespace ALTENOR
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                // Only the selected side's wall control sits on the form. The others are disposed
+                // here, since Mono's finalizer of their tool strip hosts fails off the UI thread.
+                foreach (WallControl wallControl in new WallControl[] { leftWallControl, frontWallControl, rightWallControl, backWallControl })
+                {
+                    wallControl?.Dispose();
+                }
+            }
             base.Dispose(disposing);
         }
 
