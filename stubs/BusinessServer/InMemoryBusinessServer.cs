@@ -27,6 +27,8 @@ namespace ALTENOR.Stubs
         private readonly RateTable rateTable = new RateTable();
         private readonly List<JobRecord> jobRecords = new List<JobRecord>();
         private readonly Dictionary<Guid, JobAccountingRecord> accountingRecords = new Dictionary<Guid, JobAccountingRecord>();
+        /// <summary>The latest revision of each customer that a saved job carries, by LogicalId.</summary>
+        private readonly Dictionary<Guid, Customer> customers = new Dictionary<Guid, Customer>();
         private readonly Dictionary<Guid, RecentItemCollection> recentItems = new Dictionary<Guid, RecentItemCollection>();
         private readonly Dictionary<string, Session> sessions = new Dictionary<string, Session>();
         private int lastJobNumber = 10000;
@@ -256,6 +258,15 @@ namespace ALTENOR.Stubs
                         throw exception;
                     }
                 }
+                // The job was edited against an older customer than someone has saved since.
+                Customer latestCustomer;
+                if (stored.Customer != null && this.customers.TryGetValue(stored.Customer.LogicalId, out latestCustomer)
+                    && stored.Customer.Revision < latestCustomer.Revision)
+                {
+                    ServerException exception = new ServerException(ServerError.CustomersConflict, "The customer " + latestCustomer.FullName + " was changed in the meantime.");
+                    exception.Data["LatestCustomer"] = CloneUtil.DeepCopy<Customer>(latestCustomer);
+                    throw exception;
+                }
                 StoreNewRevision(stored, session.User, DateTime.UtcNow);
                 return CloneUtil.DeepCopy<Job>(stored);
             }
@@ -295,6 +306,7 @@ namespace ALTENOR.Stubs
             stored.ModifiedByPerson = modifiedBy;
             AssignPersonIds(stored.Customer);
             AssignPersonIds(stored.SitePerson);
+            StoreCustomer(stored.Customer);
             PriceQuote(stored);
 
             JobRecord record = new JobRecord();
@@ -311,6 +323,26 @@ namespace ALTENOR.Stubs
                 person.LogicalId = Guid.NewGuid();
                 person.Id = Guid.NewGuid();
             }
+        }
+
+        /// <summary>A customer that differs from the latest one kept is kept as its next revision.</summary>
+        private void StoreCustomer(Customer customer)
+        {
+            if (customer == null)
+            {
+                return;
+            }
+            Customer latest;
+            if (this.customers.TryGetValue(customer.LogicalId, out latest))
+            {
+                if (customer.FirstName == latest.FirstName && customer.LastName == latest.LastName && customer.Phone == latest.Phone
+                    && customer.Address.ZipCode == latest.Address.ZipCode && customer.Address.City == latest.Address.City)
+                {
+                    return;
+                }
+                customer.Revision = latest.Revision + 1;
+            }
+            this.customers[customer.LogicalId] = CloneUtil.DeepCopy<Customer>(customer);
         }
 
         /// <summary>

@@ -92,9 +92,10 @@ namespace ALTENOR.Validation.Business
         {
             foreach (FramedOpening framedOpening in bay.FramedOpenings)
             {
+                // An opening without a size can be neither drawn nor priced, so it stops the quote.
                 if (framedOpening.Width <= Tolerance || framedOpening.Top - framedOpening.SillHeight <= Tolerance)
                 {
-                    errors.Add(new ValidationError(ValidationErrorCode.OpeningHasNoDimensions, ValidationErrorLevel.Error, new ValidationTarget(ValidationTargetType.FramedOpening), framedOpening));
+                    errors.Add(new ValidationError(ValidationErrorCode.OpeningHasNoDimensions, ValidationErrorLevel.FatalError, new ValidationTarget(ValidationTargetType.FramedOpening), framedOpening));
                 }
             }
             EndWallBay endWallBay = bay as EndWallBay;
