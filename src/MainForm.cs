@@ -237,6 +237,9 @@ namespace ALTENOR
         public MainForm(Job job, Job jobPreviousRevision, bool isLatestRevision, IDorverioPlugin publicDorverioPlugin, IDorverioPlugin dealerDorverioPlugin, IDorverioPlugin internalDorverioPlugin, Person user, UserLogin userLogin, SessionKey sessionKey, ServerData serverData, UserServerData userServerData)
 		{
 			InitializeComponent();
+			// Mono registers a shortcut only when it is set on an item already laid out in its strip, which the
+			// suspended layout of InitializeComponent defers, so each shortcut is set once more.
+			foreach (ToolStripMenuItem item in new ToolStripMenuItem[] { newToolStripMenuItem, openJobToolStripMenuItem, saveJobToolStripMenuItem }) { Keys keys = item.ShortcutKeys; item.ShortcutKeys = Keys.None; item.ShortcutKeys = keys; }
 
 			TanColorTable colorTable = new TanColorTable();
 			menuStrip.Renderer = new ToolStripProfessionalRenderer(colorTable);
