@@ -22,27 +22,13 @@ namespace ALTENOR.Data
         public string City
         {
             get { return this.city; }
-            set
-            {
-                if (this.city != value)
-                {
-                    this.city = value;
-                    OnChanged(EventArgs.Empty);
-                }
-            }
+            set { PropertyUtil.Set(ref this.city, value, this.OnChanged, null); }
         }
 
         public string ZipCode
         {
             get { return this.zipCode; }
-            set
-            {
-                if (this.zipCode != value)
-                {
-                    this.zipCode = value;
-                    OnZipCodeChanged(EventArgs.Empty);
-                }
-            }
+            set { PropertyUtil.Set(ref this.zipCode, value, this.OnZipCodeChanged, null); }
         }
 
         protected virtual void OnZipCodeChanged(EventArgs e)

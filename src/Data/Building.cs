@@ -480,7 +480,8 @@ namespace ALTENOR.Data
     }
 
     /// <summary>
-    /// The setter the data classes share: a new value raises the property's event, then Changed.
+    /// The setter the data classes share: a new value raises the property's event, then Changed
+    /// where the class has no event that follows every change by itself.
     /// </summary>
     internal static class PropertyUtil
     {
@@ -495,7 +496,10 @@ namespace ALTENOR.Data
             {
                 onChanged(EventArgs.Empty);
             }
-            notifyChanged();
+            if (notifyChanged != null)
+            {
+                notifyChanged();
+            }
         }
     }
 

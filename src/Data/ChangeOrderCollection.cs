@@ -14,14 +14,7 @@ namespace ALTENOR.Data
         public string ChangeOrder
         {
             get { return this.changeOrder; }
-            set
-            {
-                if (this.changeOrder != value)
-                {
-                    this.changeOrder = value;
-                    OnChangeOrderChanged(EventArgs.Empty);
-                }
-            }
+            set { PropertyUtil.Set(ref this.changeOrder, value, this.OnChangeOrderChanged, null); }
         }
 
         protected virtual void OnChangeOrderChanged(EventArgs e)

@@ -109,40 +109,19 @@ namespace ALTENOR.Data
         public JobStatus JobStatus
         {
             get { return this.jobStatus; }
-            set
-            {
-                if (this.jobStatus != value)
-                {
-                    this.jobStatus = value;
-                    OnJobStatusChanged(EventArgs.Empty);
-                }
-            }
+            set { PropertyUtil.Set(ref this.jobStatus, value, this.OnJobStatusChanged, null); }
         }
 
         public bool Locked
         {
             get { return this.locked; }
-            set
-            {
-                if (this.locked != value)
-                {
-                    this.locked = value;
-                    OnModified(EventArgs.Empty);
-                }
-            }
+            set { PropertyUtil.Set(ref this.locked, value, this.OnModified, null); }
         }
 
         public MeasurementsSystem MeasurementsSystem
         {
             get { return this.measurementsSystem; }
-            set
-            {
-                if (this.measurementsSystem != value)
-                {
-                    this.measurementsSystem = value;
-                    OnMeasurementsSystemChanged(EventArgs.Empty);
-                }
-            }
+            set { PropertyUtil.Set(ref this.measurementsSystem, value, this.OnMeasurementsSystemChanged, null); }
         }
 
         public Customer Customer
@@ -202,40 +181,19 @@ namespace ALTENOR.Data
         public string ProjectName
         {
             get { return this.projectName; }
-            set
-            {
-                if (this.projectName != value)
-                {
-                    this.projectName = value;
-                    OnProjectNameChanged(EventArgs.Empty);
-                }
-            }
+            set { PropertyUtil.Set(ref this.projectName, value, this.OnProjectNameChanged, null); }
         }
 
         public string NotesToCustomer
         {
             get { return this.notesToCustomer; }
-            set
-            {
-                if (this.notesToCustomer != value)
-                {
-                    this.notesToCustomer = value;
-                    OnNotesToCustomerChanged(EventArgs.Empty);
-                }
-            }
+            set { PropertyUtil.Set(ref this.notesToCustomer, value, this.OnNotesToCustomerChanged, null); }
         }
 
         public string NotesToAdmin
         {
             get { return this.notesToAdmin; }
-            set
-            {
-                if (this.notesToAdmin != value)
-                {
-                    this.notesToAdmin = value;
-                    OnNotesToAdminChanged(EventArgs.Empty);
-                }
-            }
+            set { PropertyUtil.Set(ref this.notesToAdmin, value, this.OnNotesToAdminChanged, null); }
         }
 
         public ChangeOrderCollection ChangeOrderCollection

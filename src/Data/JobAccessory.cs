@@ -33,14 +33,7 @@ namespace ALTENOR.Data
         public int Quantity
         {
             get { return this.quantity; }
-            set
-            {
-                if (this.quantity != value)
-                {
-                    this.quantity = value;
-                    OnQuantityChanged(EventArgs.Empty);
-                }
-            }
+            set { PropertyUtil.Set(ref this.quantity, value, this.OnQuantityChanged, null); }
         }
 
         protected virtual void OnQuantityChanged(EventArgs e)

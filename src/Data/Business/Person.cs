@@ -47,27 +47,13 @@ namespace ALTENOR.Data.Business
         public string FirstName
         {
             get { return this.firstName; }
-            set
-            {
-                if (this.firstName != value)
-                {
-                    this.firstName = value;
-                    OnFirstNameChanged(EventArgs.Empty);
-                }
-            }
+            set { PropertyUtil.Set(ref this.firstName, value, this.OnFirstNameChanged, null); }
         }
 
         public string LastName
         {
             get { return this.lastName; }
-            set
-            {
-                if (this.lastName != value)
-                {
-                    this.lastName = value;
-                    OnLastNameChanged(EventArgs.Empty);
-                }
-            }
+            set { PropertyUtil.Set(ref this.lastName, value, this.OnLastNameChanged, null); }
         }
 
         /// <summary>First and last name with one space between them, without spaces around.</summary>
@@ -79,14 +65,7 @@ namespace ALTENOR.Data.Business
         public string Phone
         {
             get { return this.phone; }
-            set
-            {
-                if (this.phone != value)
-                {
-                    this.phone = value;
-                    OnPhoneChanged(EventArgs.Empty);
-                }
-            }
+            set { PropertyUtil.Set(ref this.phone, value, this.OnPhoneChanged, null); }
         }
 
         public Address Address
