@@ -59,6 +59,7 @@ namespace ALTENOR.Forms
             // 
             // textLabel
             // 
+            this.textLabel.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
             this.textLabel.Location = new System.Drawing.Point(12, 12);
             this.textLabel.Name = "textLabel";
             this.textLabel.Size = new System.Drawing.Size(296, 18);
@@ -66,6 +67,7 @@ namespace ALTENOR.Forms
             // 
             // progressBar
             // 
+            this.progressBar.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
             this.progressBar.Location = new System.Drawing.Point(12, 36);
             this.progressBar.MarqueeAnimationSpeed = 50;
             this.progressBar.Name = "progressBar";
