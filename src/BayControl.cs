@@ -71,6 +71,9 @@ namespace ALTENOR {
 					this.wall = this.bay.Wall;
 					this.SubscribeToBayEvents();
 				}
+				// A reused row may show a job of other units.
+				this.bayWidthUpDown.UnitConverter = this.jobPresentation.DistanceUnitConverter;
+				this.elevationUpDown.UnitConverter = this.jobPresentation.DistanceUnitConverter;
 				
 				this.UpdateLabels();
 				this.SetupDataBindings();

@@ -183,9 +183,23 @@ namespace ALTENOR
             this.framedOpening = framedOpening;
             SubscribeToEvents();
 
+            // A reused row takes the new job's units and the new opening's limits and boxes, as the
+            // constructor sets them.
+            offsetUpDown.UnitConverter = jobPresentation.DistanceUnitConverter;
+            heightUpDown.UnitConverter = jobPresentation.DistanceUnitConverter;
+            sillHeightUpDown.UnitConverter = jobPresentation.DistanceUnitConverter;
+            widthUpDown.UnitConverter = jobPresentation.DistanceUnitConverter;
+            widthUpDown.MetricMin = framedOpening.GetMinimumWidth();
+            // The sill box is freed while it changes openings, so neither is lifted to the other's
+            // minimum.
+            sillHeightUpDown.MetricMin = 0;
             UpdateLabels();
             SetupDataBindings();
+            sillHeightUpDown.MetricMin = framedOpening.GetMinimumSillHeight();
             EnableControlsIfAppropriate();
+            if (framedOpening.IsWindow())
+                doorTypeComboBox.Enabled = false;
+            sillHeightUpDown.Enabled = framedOpening.IsWindow();
         }
 
         void PopulateDoorTypeComboBox()

@@ -663,52 +663,50 @@ namespace ALTENOR
                         }
                         if (nullable.HasValue)
                         {
-                            Bay bay1;
-                            if (nullable.Value)
+                            Bay bay1 = this.wall.Bays[nullable.Value ? index - 1 : index + 1];
+                            // The merged width is the sum of both bays.
+                            double bayToBeSplit = bay1.Width + bay.Width;
+                            // For side walls the removal happens through the roof bay, which
+                            // removes the bay from both the front and rear walls, so the merged
+                            // width is checked against a maximum first; a refused merge changes
+                            // nothing.
+                            if (this.wall is SideWall && bayToBeSplit > ((SideWallBay)bay1).GetMaxWidthAfterRemovingBay() + 1E-05)
                             {
-                                bay1 = this.wall.Bays[index - 1];
-                                // Merging into the previous bay keeps its left edge, so its own
-                                // openings stay put. Only for side walls are the openings of the
-                                // opposite bay moved by the removed bay's width.
-                                if (bay1 is SideWallBay)
-                                {
-                                    foreach (FramedOpening framedOpening in ((Bay)((SideWallBay)bay1).OppositeBay).FramedOpenings)
-                                        framedOpening.Offset += bay.EffectiveWidth;
-                                }
+                                int num = (int)MessageBox.Show("Cannot merge with bay, the resulting bay width would exceed the maximum width.", "Cannot remove bay", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                             }
                             else
                             {
-                                bay1 = this.wall.Bays[index + 1];
-                                // Merging into the next bay moves that bay's left edge left by the
-                                // removed bay's effective width, so its openings shift right by
-                                // the same amount to stay in place.
-                                foreach (FramedOpening framedOpening in bay1.FramedOpenings)
-                                    framedOpening.Offset += bay.EffectiveWidth;
-                            }
-                            // The merged width is the sum of both bays.
-                            double bayToBeSplit = bay1.Width + bay.Width;
-                            if (this.wall is SideWall)
-                            {
-                                // For side walls the removal happens through the roof bay, which
-                                // removes the bay from both the front and rear walls, so the
-                                // merged width is checked against a maximum first.
-                                double widthAfterRemovingBay = ((SideWallBay)bay1).GetMaxWidthAfterRemovingBay();
-                                if (bayToBeSplit > widthAfterRemovingBay + 1E-05)
+                                if (nullable.Value)
                                 {
-                                    int num = (int)MessageBox.Show("Cannot merge with bay, the resulting bay width would exceed the maximum width.", "Cannot remove bay", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                                    // Merging into the previous bay keeps its left edge, so its own
+                                    // openings stay put. Only for side walls are the openings of the
+                                    // opposite bay moved by the removed bay's width.
+                                    if (bay1 is SideWallBay)
+                                    {
+                                        foreach (FramedOpening framedOpening in ((Bay)((SideWallBay)bay1).OppositeBay).FramedOpenings)
+                                            framedOpening.Offset += bay.EffectiveWidth;
+                                    }
                                 }
                                 else
+                                {
+                                    // Merging into the next bay moves that bay's left edge left by the
+                                    // removed bay's effective width, so its openings shift right by
+                                    // the same amount to stay in place.
+                                    foreach (FramedOpening framedOpening in bay1.FramedOpenings)
+                                        framedOpening.Offset += bay.EffectiveWidth;
+                                }
+                                if (this.wall is SideWall)
                                 {
                                     RoofBay roofBay = ((SideWallBay)bay).RoofBay;
                                     this.wall.Building.RoofBays.Remove(roofBay);
                                     bay1.Width = bayToBeSplit;
                                 }
-                            }
-                            else
-                            {
-                                EndWallBay bay2 = (EndWallBay)bay;
-                                ((EndWall)this.wall).EndWallBays.Remove(bay2);
-                                bay1.Width = bayToBeSplit;
+                                else
+                                {
+                                    EndWallBay bay2 = (EndWallBay)bay;
+                                    ((EndWall)this.wall).EndWallBays.Remove(bay2);
+                                    bay1.Width = bayToBeSplit;
+                                }
                             }
                         }
                     }
@@ -1092,7 +1090,7 @@ namespace ALTENOR
             this.insertFramedOpeningToolStripSplitButton.Name = "insertFramedOpeningToolStripSplitButton";
             this.insertFramedOpeningToolStripSplitButton.Size = new Size(112, 22);
             this.insertFramedOpeningToolStripSplitButton.Text = "Door opening";
-            this.insertFramedOpeningToolStripSplitButton.Click += new EventHandler(this.insertFramedOpeningAfterToolStripButton_Click);
+            this.insertFramedOpeningToolStripSplitButton.ButtonClick += new EventHandler(this.insertFramedOpeningAfterToolStripButton_Click);
             this.insertFramedOpeningLeftToolStripMenuItem.Name = "insertFramedOpeningLeftToolStripMenuItem";
             this.insertFramedOpeningLeftToolStripMenuItem.Size = new Size(206, 22);
             this.insertFramedOpeningLeftToolStripMenuItem.Text = "Insert door opening left";
@@ -1112,7 +1110,7 @@ namespace ALTENOR
             this.insertWindowOpeningToolStripSplitButton.Name = "insertWindowOpeningToolStripSplitButton";
             this.insertWindowOpeningToolStripSplitButton.Size = new Size(130, 22);
             this.insertWindowOpeningToolStripSplitButton.Text = "Window opening";
-            this.insertWindowOpeningToolStripSplitButton.Click += new EventHandler(this.insertWindowOpeningRightToolStripMenuItem_Click);
+            this.insertWindowOpeningToolStripSplitButton.ButtonClick += new EventHandler(this.insertWindowOpeningRightToolStripMenuItem_Click);
             this.insertWindowOpeningLeftToolStripMenuItem.Name = "insertWindowOpeningLeftToolStripMenuItem";
             this.insertWindowOpeningLeftToolStripMenuItem.Size = new Size(223, 22);
             this.insertWindowOpeningLeftToolStripMenuItem.Text = "Insert window opening left";

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using ALTENOR.Data;
+using ALTENOR.Data.Business;
 using ALTENOR.Forms;
 using ALTENOR.Presentation;
 using WeifenLuo.WinFormsUI.Docking;
@@ -249,13 +250,15 @@ namespace ALTENOR.Tests
         {
             bool first = result == DialogResult.OK;
             b.Length = first ? 18.288 : 12.192;
-            b.RoofBays[0].BackBay.FramedOpenings.Add(Op(1));
-            b.RoofBays[2].FrontBay.FramedOpenings.Add(Op(1));
+            FramedOpening back = Op(1), front = Op(1);
+            b.RoofBays[0].BackBay.FramedOpenings.Add(back);
+            // A refused merge moves no opening of the bay it would have merged into.
+            b.RoofBays[first ? 1 : 2].FrontBay.FramedOpenings.Add(front);
             var w = Wall(form, Side.Front);
             Sel<BayControl>(w, first ? 0 : 1);
             Assert.Contains(first ? "exceed the maximum" : "ConfirmMergeBayDialog", Modal(() => Del(w), result));
             Assert.Equal(merged, b.RoofBays.Max(r => r.Width), 6);
-            Assert.Equal(new[] { backOffset, frontOffset }, R(new[] { b.RoofBays[0].BackBay, b.RoofBays.Last().FrontBay }.Select(bay => bay.FramedOpenings[0].Offset)));
+            Assert.Equal(new[] { backOffset, frontOffset }, R(new[] { back.Offset, front.Offset }));
         });
 
         [Fact]
@@ -283,6 +286,30 @@ namespace ALTENOR.Tests
             SetBays(b.LeftWall, 3, 3.144, 3);
             Type(Sel<BayControl>(w, 1), "bayWidth", 4.144);
             Assert.Equal(new[] { 2.5, 4.144, 2.5 }, R(b.LeftWall.Bays.Select(bay => bay.Width)));
+        });
+
+        [Fact]
+        public void NewLengthKeepsRoofBaysWithinTheirLimits() => Run((form, b) =>
+        {
+            var w = Wall(form, Side.Front);
+            b.Length = 30.48; // 100': three bays would be 33.3' each, over 30'
+            Assert.Equal(new[] { 25.0, 25, 25, 25 }, R(Tree(w).Nodes.Select(node => (double)Box(node.Control, "bayWidth").Value)));
+            b.Length = 6.096; // 20': four would be 5' each, under 10'
+            Assert.Equal(new[] { 3.048, 3.048 }, R(b.RoofBays.Select(r => r.Width)));
+        });
+
+        [Fact]
+        public void RowsTakeTheUnitsOfANewJob() => Run((form, b) =>
+        {
+            var w = Wall(form, Side.Left);
+            b.LeftWall.Bays[0].FramedOpenings.Add(Op(1));
+            var jp = F<JobPresentation>(form, "jobPresentation");
+            Job job = new Job { Customer = new Customer(), SalesPerson = jp.Job.SalesPerson, MeasurementsSystem = MeasurementsSystem.Metric };
+            job.SitePerson = job.Customer;
+            job.Buildings.Add(new JobBuilding(BuildingFactory.CreateDefaultBuilding()));
+            job.Buildings[0].Building.LeftWall.Bays[0].FramedOpenings.Add(Op(1));
+            jp.SetJob(job, null, true);
+            Assert.Equal(new[] { 4.572, 1 }, R(new[] { Box(Tree(w).Nodes[0].Control, "bayWidth"), Box(Tree(w).Nodes[0].Children[0].Control, "offset") }.Select(box => (double)box.Value)));
         });
 
         [Theory]
@@ -341,6 +368,34 @@ namespace ALTENOR.Tests
             Assert.Equal(FramedOpeningType.JambsOnly, door.FramedOpeningType);
             F<Button>(row, "centerButton").PerformClick();
             Assert.Equal(new[] { 1.286, 2, 1.286 }, R(new[] { door.Offset, door.Width, offset.MetricValue }));
+        });
+
+        [Fact]
+        public void ReusedOpeningRowTakesTheNewOpening() => Run((form, b) =>
+        {
+            var w = Wall(form, Side.Left);
+            Sel<BayControl>(w, 0);
+            Press(w, "insertWindowOpeningRight");
+            Press(w, "insertFramedOpeningRight");
+            Sel<FramedOpeningControl>(w, 0, 0);
+            Del(w);
+            var row = Sel<FramedOpeningControl>(w, 0, 0);
+            Assert.Equal("0 False True", row.FramedOpening.SillHeight + " " + Box(row, "sillHeight").Enabled + " " + row.DoorTypeComboBox.Enabled);
+        });
+
+        [Fact]
+        public void TypedValueIsHeldToTheLimitsSetOnEnter() => Run((form, b) =>
+        {
+            var w = Wall(form, Side.Left);
+            Sel<BayControl>(w, 0);
+            Press(w, "insertFramedOpeningRight");
+            var row = (FramedOpeningControl)Tree(w).SelectedNode.Control;
+            var offset = Box(row, "offset");
+            offset.Focus();
+            offset.Controls.OfType<TextBox>().Single().Text = "10"; // the door would pass the bay's end
+            Box(row, "width").Select(); // as Tab does
+            offset.DataBindings[0].WriteValue();
+            Assert.Equal(2.1336, row.FramedOpening.Offset, 4);
         });
 
         [Fact]

@@ -166,6 +166,24 @@ namespace ALTENOR.Data
                     {
                         roofBay.Width = roofBay.Width * value / sum;
                     }
+                    // Where that leaves a roof bay outside the side-wall bay limits, the length is
+                    // shared equally over the count nearest the present one that fits them.
+                    if (this.roofBays.Any(roofBay => roofBay.Width < SideWall.MinBayWidth - 1E-05 || roofBay.Width > SideWall.MaxBayWidth + 1E-05))
+                    {
+                        int count = Math.Max(1, Math.Min(Math.Max(this.roofBays.Count, (int)Math.Ceiling(value / SideWall.MaxBayWidth - 1E-05)), (int)Math.Floor(value / SideWall.MinBayWidth + 1E-05)));
+                        while (this.roofBays.Count > count)
+                        {
+                            this.roofBays.RemoveAt(this.roofBays.Count - 1);
+                        }
+                        foreach (RoofBay roofBay in this.roofBays)
+                        {
+                            roofBay.Width = value / count;
+                        }
+                        while (this.roofBays.Count < count)
+                        {
+                            this.roofBays.Add(new RoofBay(value / count));
+                        }
+                    }
                 }
                 this.OnLengthChanged(EventArgs.Empty);
                 this.NotifyChanged();

@@ -120,6 +120,19 @@ namespace ALTENOR.Forms
             }
         }
 
+        /// <summary>
+        /// Typed text is taken in before the Leave handlers run, while the limits that an Enter
+        /// handler set still hold it.
+        /// </summary>
+        protected override void OnLeave(EventArgs e)
+        {
+            if (this.UserEdit)
+            {
+                this.ValidateEditText();
+            }
+            base.OnLeave(e);
+        }
+
         protected override void OnValueChanged(EventArgs e)
         {
             if (this.changingRange)

@@ -36,5 +36,16 @@ namespace ALTENOR.Forms
         {
             this.Show(owner, new Point(area.Left, area.Bottom));
         }
+
+        /// <summary>
+        /// Mono's Show gives the popup the keyboard, and only a click on an item or elsewhere takes
+        /// it back, so a popup closed by code kept it and the next key reached it disposed. Closing
+        /// reports a click on the hosted control, which gives the keyboard back; nothing listens.
+        /// </summary>
+        protected override void OnClosed(ToolStripDropDownClosedEventArgs e)
+        {
+            this.OnItemClicked(new ToolStripItemClickedEventArgs(this.host));
+            base.OnClosed(e);
+        }
     }
 }
