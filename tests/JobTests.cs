@@ -363,7 +363,7 @@ namespace ALTENOR.Tests
                 JobPresentation copy = (JobPresentation)other.Invoke((Func<JobPresentation>)(() => Jp(other)));
                 Job job = copy.Job;
                 Assert.Null(copy.JobPreviousRevision);
-                Assert.Equal(new object[] { "", 0, JobStatus.Open, Guid.Empty, saved.ProjectName, "" },
+                Assert.Equal(new object[] { "", 0, JobStatus.Open, Guid.Empty, saved.ProjectName, null },
                     new object[] { job.JobNumber, job.Revision, job.JobStatus, job.LogicalId, job.ProjectName, job.NotesToAdmin });
                 Assert.Equal(item.Contains("New") ? Guid.Empty : saved.Customer.LogicalId, job.Customer.LogicalId);
                 CloseOther(other);
@@ -373,6 +373,10 @@ namespace ALTENOR.Tests
         [Fact]
         public void ClosingAJobWithUnsavedChangesAsksFirst()
         {
+            // Closing validates the text boxes, which write "" over the texts that were null: no change.
+            MainForm unchanged = Start("sales");
+            Answering(unchanged.Close);
+            Assert.True(unchanged.IsDisposed);
             MainForm form = Start("sales");
             Jp(form).Job.ProjectName = "Changed";
             Answering(form.Close, Reply("Confirm losing unsaved changes", DialogResult.Cancel));

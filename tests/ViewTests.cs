@@ -65,12 +65,13 @@ namespace ALTENOR.Tests
         }
 
         [Theory]
-        [InlineData(FrameProfile.AGable, "12192 4572 4191", 3048)]
+        [InlineData(FrameProfile.AGable, "12192 3048 4572", 3048)]
         [InlineData(FrameProfile.SingleSlope, "12192 9144 5334", 5334)]
         public void EdgesFollowFloorWallsRoofAndOpenings(FrameProfile profile, string roofTop, int backEave)
         {
             var b = BuildingFactory.CreateDefaultBuilding();
             b.FrameProfile = profile;
+            b.FrontRoofSlope = 0.5; // 6:12 before 3:12 at the back, which a single slope takes
             foreach (Wall wall in b.Walls)
                 wall.Bays[0].FramedOpenings.Add(new FramedOpening { Offset = 1, Width = 2, Top = 2.5, SillHeight = 0.5 });
             var scene = new SceneDrawing(null);

@@ -263,7 +263,8 @@ namespace ALTENOR.Data
             double frontPlane = this.FrontWall.EaveHeight + this.frontRoofSlope * distanceFromFront;
             if (this.IsSingleSlope())
             {
-                return frontPlane;
+                // A single slope is told by its back roof slope, as the title and the quotes show it.
+                return this.FrontWall.EaveHeight + this.backRoofSlope * distanceFromFront;
             }
             // The ridge is where the two roof planes meet: mid width only for equal eaves and slopes.
             return Math.Min(frontPlane, this.BackWall.EaveHeight + this.backRoofSlope * (this.width - distanceFromFront));
@@ -505,7 +506,9 @@ namespace ALTENOR.Data
     {
         internal static void Set<T>(ref T field, T value, Action<EventArgs> onChanged, Action notifyChanged)
         {
-            if (EqualityComparer<T>.Default.Equals(field, value))
+            // A text box that shows nothing writes "" over a null text when it is validated; that is
+            // no change, so an untouched job stays equal to its saved revision.
+            if (EqualityComparer<T>.Default.Equals(field, value) || (field == null && "".Equals(value)))
             {
                 return;
             }
