@@ -57,8 +57,8 @@ namespace ALTENOR.Forms
         {
             get
             {
-                // Typed text reaches Value only when the box is left, after a binding has read
-                // this on Validating; so it is taken in here.
+                // Typed text reaches Value only when the box is left, and a binding may read this
+                // before that; so it is taken in here too.
                 if (this.UserEdit)
                 {
                     this.ValidateEditText();
