@@ -15,7 +15,7 @@ namespace ALTENOR {
 			List<Dealer> cbDealers = new List<Dealer>();
 
 			// A null dealer list falls back to the single current dealer. An empty list leaves the
-			// box with nothing to select, and DealerCode then throws.
+			// box with nothing to select, and DealerCode then gives null.
 			if(dealers !=null) {
 				foreach(CompanySummary dealer in dealers) {
 					cbDealers.Add(new Dealer(dealer.Name, dealer.Code));
@@ -37,7 +37,8 @@ namespace ALTENOR {
 		}
 
 		public string DealerCode {
-			get { return ((Dealer)this.dealerCodeComboBox.SelectedItem).Code; }
+			// Typed text that names no dealer, like an empty list, leaves nothing selected: no code.
+			get { return this.dealerCodeComboBox.SelectedItem != null ? ((Dealer)this.dealerCodeComboBox.SelectedItem).Code : null; }
 		}
 
 		public string TextboxText {

@@ -67,8 +67,7 @@ namespace ALTENOR
                     continue;
                 control.Click += this.childControl_Click;
             }
-            // Windows take no door, and only windows take a sill height. These Enabled flags are
-            // set once, here.
+            // Windows take no door, and only windows take a sill height.
             if (framedOpening.IsWindow())
             {
                 doorTypeComboBox.Enabled = false;
@@ -183,8 +182,8 @@ namespace ALTENOR
             this.framedOpening = framedOpening;
             SubscribeToEvents();
 
-            // A reused row takes the new job's units and the new opening's limits and boxes, as the
-            // constructor sets them.
+            // A reused row takes the new job's units and the new opening's limits, boxes and door
+            // list, as the constructor sets them.
             offsetUpDown.UnitConverter = jobPresentation.DistanceUnitConverter;
             heightUpDown.UnitConverter = jobPresentation.DistanceUnitConverter;
             sillHeightUpDown.UnitConverter = jobPresentation.DistanceUnitConverter;
@@ -197,13 +196,14 @@ namespace ALTENOR
             SetupDataBindings();
             sillHeightUpDown.MetricMin = framedOpening.GetMinimumSillHeight();
             EnableControlsIfAppropriate();
-            if (framedOpening.IsWindow())
-                doorTypeComboBox.Enabled = false;
             sillHeightUpDown.Enabled = framedOpening.IsWindow();
+            PopulateDoorTypeComboBox();
         }
 
         void PopulateDoorTypeComboBox()
         {
+            // Selecting the opening's own entry here is no pick, so its door and stored cost stay.
+            doorTypeComboBox.SelectedIndexChanged -= doorTypeComboBox_SelectedIndexChanged;
             doorTypeComboBox.Items.Clear();
 
             // --- add the simple door types
@@ -257,6 +257,7 @@ namespace ALTENOR
                 doorTypeComboBox.Items.Add(modelAndTypeWrapper);
                 doorTypeComboBox.SelectedItem = modelAndTypeWrapper;
             }
+            doorTypeComboBox.SelectedIndexChanged += doorTypeComboBox_SelectedIndexChanged;
         }
 
         /// <summary>
@@ -425,7 +426,7 @@ namespace ALTENOR
             heightUpDown.ReadOnly = controlReadOnly;
             offsetUpDown.ReadOnly = controlReadOnly;
             sillHeightUpDown.ReadOnly = controlReadOnly;
-            doorTypeComboBox.Enabled = enableControls;
+            doorTypeComboBox.Enabled = enableControls && !framedOpening.IsWindow();
             framedOpeningTypeComboBox.Enabled = enableControls;
             centerButton.Enabled = enableControls;
         }

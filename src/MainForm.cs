@@ -1423,7 +1423,7 @@ namespace ALTENOR
 			{
                 jobSearchDialog = new JobSearchForm(jobPresentation, businessServer, serverData, salesPersons, childCompanies);
 			}
-			if (jobSearchDialog.ShowDialog() == DialogResult.OK)
+			if (jobSearchDialog != null && jobSearchDialog.ShowDialog() == DialogResult.OK)
 			{
 				Job job = businessServer.GetJobByLogicalId(jobPresentation.SessionId, jobSearchDialog.SelectedJob.LogicalId, jobSearchDialog.SelectedJobRevision);
 				if (job != null)
@@ -1585,6 +1585,8 @@ namespace ALTENOR
 				// Print the viewControl
 				pd.Print();
 			}
+			pd.Dispose();
+			imageToBePrinted.Dispose();
 		}
 
 		private void duplicateJobForSameCustomerToolStripMenuItem_Click(object sender, EventArgs e)

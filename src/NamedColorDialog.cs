@@ -76,12 +76,14 @@ namespace ALTENOR
         }
 
         /// <summary>
-        /// Clicking anywhere outside the popup deactivates it, which dismisses it as cancelled.
+        /// Clicking anywhere outside the popup deactivates it, which dismisses it as cancelled. A
+        /// colour already picked keeps its OK when hiding the popup deactivates it.
         /// </summary>
         protected override void OnDeactivate(EventArgs e)
         {
             base.OnDeactivate(e);
-            this.DialogResult = DialogResult.Cancel;
+            if (this.DialogResult != DialogResult.OK)
+                this.DialogResult = DialogResult.Cancel;
             this.Close();
         }
 

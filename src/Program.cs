@@ -198,6 +198,10 @@ namespace ALTENOR
                     }
                 }
             }
+            if (key != null)
+                key.Close();
+            if (swKey != null)
+                swKey.Close();
         }
 
         private static IDorverioPlugin LoadPlugIn(string assemblyString, string typeString)

@@ -656,6 +656,7 @@ namespace ALTENOR
                         {
                             ConfirmMergeBayDialog mergeBayDialog = new ConfirmMergeBayDialog();
                             DialogResult dialogResult = mergeBayDialog.ShowDialog();
+                            mergeBayDialog.Dispose();
                             if (dialogResult == DialogResult.Yes)
                                 nullable = new bool?(true);
                             else if (dialogResult == DialogResult.No)

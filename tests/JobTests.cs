@@ -134,14 +134,20 @@ namespace ALTENOR.Tests
         [InlineData("10001", 1)] // not the latest (ValidEnd closed): read-only
         [InlineData("99999", 0)]
         [InlineData(null, 0)] // a saved job without a building
-        public void OpenShowsTheJobInThisUnchangedWindow(string jobNumber, int revision)
+        [InlineData("10001", 0, "Nobody")] // an administrator's typed dealer: the job number alone
+        public void OpenShowsTheJobInThisUnchangedWindow(string jobNumber, int revision, string dealerText = null)
         {
-            using (MainForm form = Start("sales"))
+            using (MainForm form = Start(dealerText == null ? "sales" : "admin"))
             {
                 JobPresentation jp = Jp(form);
                 List<Func<Form, bool>> steps = new List<Func<Form, bool>> { Press<EnterBuildingIDForm>("okButton", d =>
                 {
                     Find<TextBox>(d, "textBox").Text = jobNumber;
+                    if (dealerText != null) // typed text that names no dealer leaves none selected
+                    {
+                        Find<ComboBox>(d, "dealerCodeComboBox").SelectedIndex = -1;
+                        Find<ComboBox>(d, "dealerCodeComboBox").Text = dealerText;
+                    }
                     Find<CheckBox>(d, "openLatestRevisionCheckBox").Checked = revision == 0;
                     Find<NumericUpDown>(d, "revisionUpDown").Value = Math.Max(revision, 1);
                 }) };
@@ -306,6 +312,16 @@ namespace ALTENOR.Tests
 
                 Assert.Equal(found, shown);
                 Assert.StartsWith(found == "" ? "Quote #Unassigned" : "Quote " + found + " ", form.Text);
+            }
+        }
+
+        [Fact]
+        public void SearchWhoseListsFailToLoadOnlySaysWhy()
+        {
+            using (MainForm form = Start("sales"))
+            {
+                typeof(JobPresentation).GetField("sessionKey", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Jp(form), new SessionKey(new byte[16], DateTime.MaxValue));
+                Answering(() => Handler(form, "searchJobToolStripMenuItem_Click"), Reply("Error", DialogResult.OK));
             }
         }
 

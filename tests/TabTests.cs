@@ -189,10 +189,13 @@ namespace ALTENOR.Tests
             Assert.Equal(windows, Building.FrontWall.Bays[0].FramedOpenings.Count);
         }
 
-        /// <summary>Clicks the colour box and, in the NamedColorDialog it opens, the colour.</summary>
+        /// <summary>
+        /// Clicks the colour box and, in the NamedColorDialog it opens, the colour; the dialog is then
+        /// deactivated, as hiding it does on Windows.
+        /// </summary>
         private static void PickColor(ColorBox box, string name)
         {
-            using (Answer(d => { Invoke(d, "colorLabel_Click", d.Controls.OfType<ColorBox>().Single(b => ((NamedColor)b.Tag).Name == name), EventArgs.Empty); d.Close(); }))
+            using (Answer(d => { Invoke(d, "colorLabel_Click", d.Controls.OfType<ColorBox>().Single(b => ((NamedColor)b.Tag).Name == name), EventArgs.Empty); Invoke(d, "OnDeactivate", EventArgs.Empty); }))
             {
                 Invoke(box, "OnClick", EventArgs.Empty);
             }

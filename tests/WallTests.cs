@@ -342,6 +342,9 @@ namespace ALTENOR.Tests
                 string.Join("|", doors.Items.Cast<object>()));
             doors.SelectedIndex = 5;
             Assert.Equal("Standard Roll-up door 1150", door.DoorType + " " + door.Door.Name + " " + door.Door.Cost);
+            door.Door.Cost = 1000; // priced before the model's price changed
+            doors.Focus();
+            Assert.Equal(1000, door.Door.Cost);
             doors.SelectedIndex = 2;
             Assert.Equal(DoorType.WalkIn, door.DoorType);
             Assert.Null(door.Door);
@@ -377,10 +380,14 @@ namespace ALTENOR.Tests
             Sel<BayControl>(w, 0);
             Press(w, "insertWindowOpeningRight");
             Press(w, "insertFramedOpeningRight");
-            Sel<FramedOpeningControl>(w, 0, 0);
+            var window = Sel<FramedOpeningControl>(w, 0, 0);
+            F<JobPresentation>(form, "jobPresentation").Job.Locked = true;
+            F<JobPresentation>(form, "jobPresentation").Job.Locked = false;
+            Assert.False(window.DoorTypeComboBox.Enabled);
             Del(w);
             var row = Sel<FramedOpeningControl>(w, 0, 0);
             Assert.Equal("0 False True", row.FramedOpening.SillHeight + " " + Box(row, "sillHeight").Enabled + " " + row.DoorTypeComboBox.Enabled);
+            Assert.Contains("Roll-up door ($1,280.92)", row.DoorTypeComboBox.Items.Cast<object>().Select(i => i.ToString()));
         });
 
         [Fact]
