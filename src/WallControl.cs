@@ -15,14 +15,14 @@ namespace ALTENOR
     public class WallControl : UserControl
     {
         private IContainer components;
-        private ALTENOR.Forms.ControlTreeView wallItemsTreeView;
+        private ControlTreeView wallItemsTreeView;
         private JobPresentation jobPresentation;
-        private ALTENOR.Data.Side side;
-        private ALTENOR.Data.Building building;
-        private ALTENOR.Data.Wall wall;
+        private Side side;
+        private Building building;
+        private Wall wall;
         private bool ignoreBayEvents;
         private bool ignoreFramedOpeningEvents;
-        private ALTENOR.Data.UserServerData userServerData;
+        private UserServerData userServerData;
         private ToolStrip toolStrip;
         private ToolStripButton deleteToolStripButton;
         private ToolStripSplitButton insertBayToolStripSplitButton;
@@ -38,18 +38,16 @@ namespace ALTENOR
         private ToolStripMenuItem insertWindowOpeningRightToolStripMenuItem;
         private ToolStripButton helpToolStripButton;
         private Panel panel;
-        private ALTENOR.Forms.Popup tooltip;
+        private Popup tooltip;
 
-        public WallControl(JobPresentation jobPresentation, ALTENOR.Data.UserServerData userServerData, ALTENOR.Data.Side side)
+        public WallControl(JobPresentation jobPresentation, UserServerData userServerData, Side side)
         {
             this.InitializeComponent();
-            this.toolStrip.Renderer = (ToolStripRenderer)new ToolStripProfessionalRenderer((ProfessionalColorTable)new TanColorTable());
+            this.toolStrip.Renderer = new ToolStripProfessionalRenderer(new TanColorTable());
             this.jobPresentation = jobPresentation;
             this.userServerData = userServerData;
             this.side = side;
-            ComboBox.ObjectCollection objectCollection = this.buildingSideToolStripComboBox.Items;
-            object[] enumDescriptions = ALTENOR.Forms.FormUtil.GetEnumDescriptions<Side>();
-            objectCollection.AddRange(enumDescriptions);
+            this.buildingSideToolStripComboBox.Items.AddRange(FormUtil.GetEnumDescriptions<Side>());
             this.buildingSideToolStripComboBox.SelectedIndexChanged += new EventHandler(this.buildingSideComboBox_SelectedIndexChanged);
             this.buildingSideToolStripComboBox.SelectedIndex = 0;
             jobPresentation.SelectedBuildingChanged += new EventHandler(this.jobPresentation_SelectedBuildingChanged);
@@ -61,7 +59,7 @@ namespace ALTENOR
         public BayControl GetBayControlWithBay(Bay bay)
         {
             ControlTreeNode nodeWithBay = this.GetNodeWithBay(bay);
-            BayControl bayControl = (BayControl)null;
+            BayControl bayControl = null;
             if (nodeWithBay != null)
                 bayControl = (BayControl)nodeWithBay.Control;
             return bayControl;
@@ -70,7 +68,7 @@ namespace ALTENOR
         public FramedOpeningControl GetFramedOpeningControlWithFramedOpening(FramedOpening opening)
         {
             ControlTreeNode nodeWithFramedOpening = this.GetNodeWithFramedOpening(opening);
-            FramedOpeningControl framedOpeningControl = (FramedOpeningControl)null;
+            FramedOpeningControl framedOpeningControl = null;
             if (nodeWithFramedOpening != null)
                 framedOpeningControl = (FramedOpeningControl)nodeWithFramedOpening.Control;
             return framedOpeningControl;
@@ -86,7 +84,7 @@ namespace ALTENOR
         /// </summary>
         private void buildingSideComboBox_SelectedIndexChanged(object sender, EventArgs e) => this.jobPresentation.SelectedBuildingSide = ((NamedObject<Side>)this.buildingSideToolStripComboBox.SelectedItem).Value;
 
-        private void jobPresentation_SelectedBuildingSideChanged(object sender, EventArgs e) => this.buildingSideToolStripComboBox.SelectedItem = (object)this.jobPresentation.SelectedBuildingSide;
+        private void jobPresentation_SelectedBuildingSideChanged(object sender, EventArgs e) => this.buildingSideToolStripComboBox.SelectedItem = this.jobPresentation.SelectedBuildingSide;
 
         private void UpdateControl()
         {
@@ -163,29 +161,29 @@ namespace ALTENOR
         /// </summary>
         private void SynchronizeBayNodes()
         {
-            int count1 = ((ActiveList<ControlTreeNode>)this.wallItemsTreeView.Nodes).Count;
-            int count2 = this.wall.Bays.Count;
+            int nodeCount = this.wallItemsTreeView.Nodes.Count;
+            int bayCount = this.wall.Bays.Count;
             // Removes from the end so the remaining indexes stay valid while the list shrinks.
-            for (int index = count1 - 1; index >= count2; --index)
+            for (int index = nodeCount - 1; index >= bayCount; --index)
             {
-                ControlTreeNode node = ((ActiveList<ControlTreeNode>)this.wallItemsTreeView.Nodes)[index];
-                ((ActiveList<ControlTreeNode>)this.wallItemsTreeView.Nodes).RemoveAt(index);
+                ControlTreeNode node = this.wallItemsTreeView.Nodes[index];
+                this.wallItemsTreeView.Nodes.RemoveAt(index);
                 node.Dispose();
             }
-            int num = Math.Min(count1, count2);
-            for (int index = 0; index < num; ++index)
+            int reusedCount = Math.Min(nodeCount, bayCount);
+            for (int index = 0; index < reusedCount; ++index)
             {
-                ControlTreeNode node = ((ActiveList<ControlTreeNode>)this.wallItemsTreeView.Nodes)[index];
+                ControlTreeNode node = this.wallItemsTreeView.Nodes[index];
                 BayControl control = (BayControl)node.Control;
                 Bay bay = this.wall.Bays[index];
                 control.Bay = bay;
                 this.SynchronizeFramedOpeningNodes(node, bay);
                 this.SynchronizeWideOpeningNodes(node, bay);
             }
-            for (int index = num; index < count2; ++index)
+            for (int index = reusedCount; index < bayCount; ++index)
             {
                 ControlTreeNode bayNode = this.CreateBayNode(this.wall.Bays[index]);
-                ((ActiveList<ControlTreeNode>)this.wallItemsTreeView.Nodes).Add(bayNode);
+                this.wallItemsTreeView.Nodes.Add(bayNode);
             }
             // Only a selected bay control refreshes its constraints; opening nodes keep theirs.
             if (this.wallItemsTreeView.SelectedNode == null || !(this.wallItemsTreeView.SelectedNode.Control is BayControl))
@@ -199,31 +197,31 @@ namespace ALTENOR
         /// </summary>
         private void SynchronizeFramedOpeningNodes(ControlTreeNode bayNode, Bay bay)
         {
-            int num1 = 0;
+            int nodeCount = 0;
             List<ControlTreeNode> nodes = new List<ControlTreeNode>();
             foreach (ControlTreeNode child in bayNode.Children)
             {
                 if (child.Control is FramedOpeningControl)
                 {
                     nodes.Add(child);
-                    ++num1;
+                    ++nodeCount;
                 }
             }
-            int count1 = bay.FramedOpenings.Count;
-            for (int index = num1 - 1; index >= count1; --index)
+            int openingCount = bay.FramedOpenings.Count;
+            for (int index = nodeCount - 1; index >= openingCount; --index)
             {
                 ControlTreeNode control = nodes[index];
                 bayNode.Children.Remove(control);
                 control.Dispose();
             }
-            int num2 = Math.Min(num1, count1);
-            for (int index = 0; index < num2; ++index)
+            int reusedCount = Math.Min(nodeCount, openingCount);
+            for (int index = 0; index < reusedCount; ++index)
             {
                 FramedOpeningControl control = (FramedOpeningControl)nodes[index].Control;
                 FramedOpening opening = bay.FramedOpenings[index];
                 control.SetFramedOpening(bay, opening);
             }
-            for (int index = num2; index < count1; ++index)
+            for (int index = reusedCount; index < openingCount; ++index)
             {
                 ControlTreeNode framedOpeningNode = this.CreateFramedOpeningNode(bay, bay.FramedOpenings[index]);
                 bayNode.Children.Add(framedOpeningNode);
@@ -232,32 +230,32 @@ namespace ALTENOR
 
         private void SynchronizeWideOpeningNodes(ControlTreeNode bayNode, Bay bay)
         {
-            int num1 = 0;
+            int nodeCount = 0;
             List<ControlTreeNode> nodes = new List<ControlTreeNode>();
             foreach (ControlTreeNode child in bayNode.Children)
             {
-                if (child.Control is ALTENOR.Forms.WideOpeningControl)
+                if (child.Control is WideOpeningControl)
                 {
                     nodes.Add(child);
-                    ++num1;
+                    ++nodeCount;
                 }
             }
             WideOpening wideOpening = (bay as EndWallBay)?.WideOpening;
             // A bay has at most one wide opening, and only end wall bays can have one, so the
             // target count is 0 or 1.
-            int num2 = wideOpening != null ? 1 : 0;
-            for (int index = num1 - 1; index >= num2; --index)
+            int openingCount = wideOpening != null ? 1 : 0;
+            for (int index = nodeCount - 1; index >= openingCount; --index)
             {
                 ControlTreeNode control = nodes[index];
                 bayNode.Children.Remove(control);
                 control.Dispose();
             }
-            int num3 = Math.Min(num1, num2);
-            for (int index = 0; index < num3; ++index)
+            int reusedCount = Math.Min(nodeCount, openingCount);
+            for (int index = 0; index < reusedCount; ++index)
             {
-                ((ALTENOR.Forms.WideOpeningControl)nodes[index].Control).SetWideOpening(bay, wideOpening);
+                ((WideOpeningControl)nodes[index].Control).SetWideOpening(bay, wideOpening);
             }
-            for (int index = num3; index < num2; ++index)
+            for (int index = reusedCount; index < openingCount; ++index)
             {
                 ControlTreeNode wideOpeningNode = this.CreateWideOpeningNode(bay, wideOpening);
                 bayNode.Children.Add(wideOpeningNode);
@@ -266,18 +264,18 @@ namespace ALTENOR
 
         private void EnableControlsIfAppropriate()
         {
-            bool reaOnly = this.jobPresentation.IsJobReadOnly();
-            bool flag = !reaOnly;
-            this.insertBayToolStripSplitButton.Enabled = flag;
-            this.insertFramedOpeningToolStripSplitButton.Enabled = flag;
-            this.insertWindowOpeningToolStripSplitButton.Enabled = flag;
-            this.addWideOpeningToolStripMenuItem.Enabled = flag;
-            this.deleteToolStripButton.Enabled = flag; // a read-only job returns below, so delete is turned off here too
-            if (!flag)
+            bool readOnly = this.jobPresentation.IsJobReadOnly();
+            bool enabled = !readOnly;
+            this.insertBayToolStripSplitButton.Enabled = enabled;
+            this.insertFramedOpeningToolStripSplitButton.Enabled = enabled;
+            this.insertWindowOpeningToolStripSplitButton.Enabled = enabled;
+            this.addWideOpeningToolStripMenuItem.Enabled = enabled;
+            this.deleteToolStripButton.Enabled = enabled; // a read-only job returns below, so delete is turned off here too
+            if (!enabled)
                 return;
             // Without a selection only bay insertion stays enabled, since the other actions need a
             // bay to work on.
-            if (this.wallItemsTreeView.SelectedNode == null || reaOnly)
+            if (this.wallItemsTreeView.SelectedNode == null || readOnly)
             {
                 this.insertFramedOpeningToolStripSplitButton.Enabled = false;
                 this.insertWindowOpeningToolStripSplitButton.Enabled = false;
@@ -289,12 +287,12 @@ namespace ALTENOR
                 // Every selectable node is a bay or a direct child of one, so the bay node is
                 // always found here.
                 BayControl control = (BayControl)this.GetSelectedBayControlNode().Control;
-                if (control.Bay is SideWallBay bay2)
+                if (control.Bay is SideWallBay sideWallBay)
                 {
                     // Inset side wall bays take no framed or window openings, and side wall bays
                     // never take a wide opening.
-                    this.insertFramedOpeningToolStripSplitButton.Enabled = !bay2.IsInset;
-                    this.insertWindowOpeningToolStripSplitButton.Enabled = !bay2.IsInset;
+                    this.insertFramedOpeningToolStripSplitButton.Enabled = !sideWallBay.IsInset;
+                    this.insertWindowOpeningToolStripSplitButton.Enabled = !sideWallBay.IsInset;
                     this.addWideOpeningToolStripMenuItem.Enabled = false;
                 }
                 else
@@ -361,28 +359,28 @@ namespace ALTENOR
 
         private ControlTreeNode CreateBayNode(Bay bay)
         {
-            ControlTreeNode node1 = new ControlTreeNode((Control)new BayControl(this.jobPresentation, this.wall, bay));
+            ControlTreeNode bayNode = new ControlTreeNode(new BayControl(this.jobPresentation, this.wall, bay));
             foreach (FramedOpening framedOpening in bay.FramedOpenings)
-                node1.Children.Add(this.CreateFramedOpeningNode(bay, framedOpening));
+                bayNode.Children.Add(this.CreateFramedOpeningNode(bay, framedOpening));
             WideOpening wideOpening = (bay as EndWallBay)?.WideOpening;
             if (wideOpening != null)
             {
-                ControlTreeNode node2 = this.CreateWideOpeningNode(bay, wideOpening);
-                node1.Children.Add(node2);
+                ControlTreeNode wideOpeningNode = this.CreateWideOpeningNode(bay, wideOpening);
+                bayNode.Children.Add(wideOpeningNode);
             }
-            return node1;
+            return bayNode;
         }
 
-        private ControlTreeNode CreateFramedOpeningNode(Bay bay, FramedOpening framedOpening) => new ControlTreeNode((Control)new FramedOpeningControl(this.jobPresentation, this.userServerData, bay, framedOpening));
+        private ControlTreeNode CreateFramedOpeningNode(Bay bay, FramedOpening framedOpening) => new ControlTreeNode(new FramedOpeningControl(this.jobPresentation, this.userServerData, bay, framedOpening));
 
-        private ControlTreeNode CreateWideOpeningNode(Bay bay, WideOpening wideOpening) => new ControlTreeNode((Control)new ALTENOR.Forms.WideOpeningControl(this.jobPresentation, bay, wideOpening));
+        private ControlTreeNode CreateWideOpeningNode(Bay bay, WideOpening wideOpening) => new ControlTreeNode(new WideOpeningControl(this.jobPresentation, bay, wideOpening));
 
         private void EndWallBays_Set(object sender, int index, EndWallBay oldItem, EndWallBay newItem)
         {
             // Subscriptions follow the collection even while events are ignored, so bays added
             // during a batch are still tracked.
-            this.UnsubscribeToBayEvents((Bay)oldItem);
-            this.SubscribeToBayEvents((Bay)newItem);
+            this.UnsubscribeToBayEvents(oldItem);
+            this.SubscribeToBayEvents(newItem);
             if (this.ignoreBayEvents)
                 return;
             this.SynchronizeBayNodes();
@@ -390,7 +388,7 @@ namespace ALTENOR
 
         private void EndWallBays_Removed(object sender, int index, EndWallBay item)
         {
-            this.UnsubscribeToBayEvents((Bay)item);
+            this.UnsubscribeToBayEvents(item);
             if (this.ignoreBayEvents)
                 return;
             this.SynchronizeBayNodes();
@@ -398,7 +396,7 @@ namespace ALTENOR
 
         private void EndWallBays_Added(object sender, int index, EndWallBay item)
         {
-            this.SubscribeToBayEvents((Bay)item);
+            this.SubscribeToBayEvents(item);
             if (this.ignoreBayEvents)
                 return;
             this.SynchronizeBayNodes();
@@ -477,7 +475,7 @@ namespace ALTENOR
         /// </summary>
         private int GetSelectedBayIndex(int unselectedBayIndex)
         {
-            Bay bay1 = (Bay)null;
+            Bay bay = null;
             if (this.wallItemsTreeView.SelectedNode != null)
             {
                 BayControl control = this.wallItemsTreeView.SelectedNode.Control as BayControl;
@@ -485,17 +483,17 @@ namespace ALTENOR
                 {
                     FramedOpeningControl framedOpeningControl = this.wallItemsTreeView.SelectedNode.Control as FramedOpeningControl;
                     if (framedOpeningControl != null)
-                        bay1 = this.wall.GetBayWithFramedOpening(framedOpeningControl.FramedOpening);
+                        bay = this.wall.GetBayWithFramedOpening(framedOpeningControl.FramedOpening);
                     else if (this.wallItemsTreeView.SelectedNode.Parent?.Control is BayControl parentControl)
-                        bay1 = parentControl.Bay;
+                        bay = parentControl.Bay;
                 }
                 else
-                    bay1 = control.Bay;
+                    bay = control.Bay;
             }
-            int num = unselectedBayIndex;
-            if (bay1 != null)
-                num = this.wall.Bays.IndexOf(bay1);
-            return num;
+            int index = unselectedBayIndex;
+            if (bay != null)
+                index = this.wall.Bays.IndexOf(bay);
+            return index;
         }
 
         private void InsertBayAtIndex(int bayIndex, bool left)
@@ -511,44 +509,43 @@ namespace ALTENOR
                 index = this.wall.Bays.Count - 1;
             Bay bay = this.wall.Bays[index];
             double minWidth = bay.GetMinWidth();
-            double width = bay.Width;
-            double d = width / 2.0;
+            double splitBayNewWidth = bay.Width / 2.0;
             // Halve the bay when both halves stay wide enough; otherwise keep the old bay at its
-            // own minimum and give the rest to the new bay. Example: width 6, min 4 gives d = 4,
-            // leaving 2 for the new bay, which must meet the wall's bay minimum or the split is
-            // refused.
-            if (d < minWidth - 1E-05)
+            // own minimum and give the rest to the new bay. Example: width 6, min 4 gives
+            // splitBayNewWidth = 4, leaving 2 for the new bay, which must meet the wall's bay
+            // minimum or the split is refused.
+            if (splitBayNewWidth < minWidth - Comparer.LengthTolerance)
             {
-                d = minWidth;
-                if (bay.Width - d < this.wall.GetBayMinWidth() - 1E-05)
+                splitBayNewWidth = minWidth;
+                if (bay.Width - splitBayNewWidth < this.wall.GetBayMinWidth() - Comparer.LengthTolerance)
                 {
-                    int num = (int)MessageBox.Show("Selected bay is not wide enough to be split.", "Cannot insert bay", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    MessageBox.Show("Selected bay is not wide enough to be split.", "Cannot insert bay", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return;
                 }
             }
-            bool flag = true;
+            bool valid = true;
             Building buildingClone;
             Wall wallClone;
             Bay bayClone;
             // The split is tried first on a cloned building so roof and opening validation can
             // veto it without touching the real model.
             WallControl.CreateBayClone(bay, out buildingClone, out wallClone, out bayClone);
-            WallControl.InsertBayHelper(wallClone, bayIndex, bayClone, d);
+            WallControl.InsertBayHelper(wallClone, bayIndex, bayClone, splitBayNewWidth);
             List<ValidationError> errors = new List<ValidationError>();
-            buildingClone.ValidateRoof((ValidationTarget)null, errors);
-            buildingClone.ValidateFramedOpenings((ValidationTarget)null, errors);
+            buildingClone.ValidateRoof(null, errors);
+            buildingClone.ValidateFramedOpenings(null, errors);
             if (errors.Count > 0)
             {
-                flag = false;
-                int num = (int)MessageBox.Show("Cannot insert bay, one or more framed opening constraints is/are failing.", "Cannot insert bay", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                valid = false;
+                MessageBox.Show("Cannot insert bay, one or more framed opening constraints is/are failing.", "Cannot insert bay", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
-            if (flag)
+            if (valid)
             {
                 // Only after the clone validates is the same split applied to the real wall; the
                 // tree rebuilds from the collection events, so the new bay's node exists by the
                 // time it is selected.
-                Bay bay1 = WallControl.InsertBayHelper(this.wall, bayIndex, bay, d);
-                this.wallItemsTreeView.SelectedNode = this.GetNodeWithBay(bay1);
+                Bay insertedBay = WallControl.InsertBayHelper(this.wall, bayIndex, bay, splitBayNewWidth);
+                this.wallItemsTreeView.SelectedNode = this.GetNodeWithBay(insertedBay);
             }
             this.UpdateNodes();
         }
@@ -561,14 +558,14 @@ namespace ALTENOR
             double width = wall.Width;
             foreach (Bay bay in wall.Bays)
                 width -= bay.Width;
-            Bay bayToBeInserted = (Bay)null;
+            Bay bayToBeInserted = null;
             if (wall is SideWall sideWall)
             {
                 RoofBay roofBay = new RoofBay(width);
                 if (sideWall.Side == Side.Front)
                 {
                     wall.Building.RoofBays.Insert(bayIndex, roofBay);
-                    bayToBeInserted = (Bay)roofBay.FrontBay;
+                    bayToBeInserted = roofBay.FrontBay;
                 }
                 else
                 {
@@ -576,7 +573,7 @@ namespace ALTENOR
                     // other end; inserting at Count - bayIndex keeps the new rear bay at the
                     // requested position as seen from the rear wall.
                     wall.Building.RoofBays.Insert(wall.Building.RoofBays.Count - bayIndex, roofBay);
-                    bayToBeInserted = (Bay)roofBay.BackBay;
+                    bayToBeInserted = roofBay.BackBay;
                 }
             }
             else
@@ -584,7 +581,7 @@ namespace ALTENOR
                 EndWall endWall = (EndWall)wall;
                 EndWallBay endWallBay = new EndWallBay(width);
                 endWall.EndWallBays.Insert(bayIndex, endWallBay);
-                bayToBeInserted = (Bay)endWallBay;
+                bayToBeInserted = endWallBay;
             }
             bayToBeInserted.ParapetHeight = bayToBeSplit.ParapetHeight;
             return bayToBeInserted;
@@ -597,13 +594,13 @@ namespace ALTENOR
             buildingClone = (Building)building.Clone();
             // Walls and bays are located by index in the clone, which relies on Clone keeping the
             // same order of walls and bays as the source.
-            int index = Array.IndexOf<Wall>(building.Walls, wall);
-            wallClone = buildingClone.Walls[index];
-            int index1 = wall.Bays.IndexOf(bay);
-            bayClone = wallClone.Bays[index1];
+            int wallIndex = Array.IndexOf<Wall>(building.Walls, wall);
+            wallClone = buildingClone.Walls[wallIndex];
+            int bayIndex = wall.Bays.IndexOf(bay);
+            bayClone = wallClone.Bays[bayIndex];
         }
 
-        private void UpdateNodes() => this.UpdateNodes((ActiveList<ControlTreeNode>)this.wallItemsTreeView.Nodes);
+        private void UpdateNodes() => this.UpdateNodes(this.wallItemsTreeView.Nodes);
 
         private void UpdateNodes(ActiveList<ControlTreeNode> nodes)
         {
@@ -611,8 +608,8 @@ namespace ALTENOR
             {
                 if (node.Control is BayControl control)
                     control.UpdateLabels();
-                else if (node.Control is FramedOpeningControl control3)
-                    control3.UpdateLabels();
+                else if (node.Control is FramedOpeningControl framedOpeningControl)
+                    framedOpeningControl.UpdateLabels();
                 this.UpdateNodes(node.Children);
             }
         }
@@ -621,26 +618,26 @@ namespace ALTENOR
         {
             if (this.wallItemsTreeView.SelectedNode != null)
             {
-                BayControl control1 = this.wallItemsTreeView.SelectedNode.Control as BayControl;
-                if (control1 == null)
+                BayControl bayControl = this.wallItemsTreeView.SelectedNode.Control as BayControl;
+                if (bayControl == null)
                 {
-                    FramedOpeningControl control2 = this.wallItemsTreeView.SelectedNode.Control as FramedOpeningControl;
-                    if (control2 != null)
-                        ((BayControl)this.wallItemsTreeView.SelectedNode.Parent.Control).Bay.FramedOpenings.Remove(control2.FramedOpening);
-                    else if (this.wallItemsTreeView.SelectedNode.Control is ALTENOR.Forms.WideOpeningControl)
-                        ((EndWallBay)((BayControl)this.wallItemsTreeView.SelectedNode.Parent.Control).Bay).WideOpening = (WideOpening)null;
+                    FramedOpeningControl framedOpeningControl = this.wallItemsTreeView.SelectedNode.Control as FramedOpeningControl;
+                    if (framedOpeningControl != null)
+                        ((BayControl)this.wallItemsTreeView.SelectedNode.Parent.Control).Bay.FramedOpenings.Remove(framedOpeningControl.FramedOpening);
+                    else if (this.wallItemsTreeView.SelectedNode.Control is WideOpeningControl)
+                        ((EndWallBay)((BayControl)this.wallItemsTreeView.SelectedNode.Parent.Control).Bay).WideOpening = null;
                 }
                 else
                 {
                     // Width constraints are cleared first so they cannot block the width change
                     // that the merge makes.
                     this.ResetBayWidthConstraints();
-                    bool? nullable = new bool?();
-                    Bay bay = control1.Bay;
+                    bool? mergeWithPrevious = null;
+                    Bay bay = bayControl.Bay;
                     IList<Bay> bays = this.wall.Bays;
                     if (bays.Count < 2)
                     {
-                        int num = (int)MessageBox.Show("Cannot remove bay, at least one bay must remain.", "Cannot remove bay", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                        MessageBox.Show("Cannot remove bay, at least one bay must remain.", "Cannot remove bay", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     }
                     else
                     {
@@ -649,42 +646,42 @@ namespace ALTENOR
                         // and the last into the previous one. Any other bay asks the user, and
                         // cancelling leaves the value null so nothing changes.
                         if (index == 0)
-                            nullable = new bool?(false);
+                            mergeWithPrevious = false;
                         else if (index == bays.Count - 1)
-                            nullable = new bool?(true);
-                        if (!nullable.HasValue)
+                            mergeWithPrevious = true;
+                        if (!mergeWithPrevious.HasValue)
                         {
                             ConfirmMergeBayDialog mergeBayDialog = new ConfirmMergeBayDialog();
                             DialogResult dialogResult = mergeBayDialog.ShowDialog();
                             mergeBayDialog.Dispose();
                             if (dialogResult == DialogResult.Yes)
-                                nullable = new bool?(true);
+                                mergeWithPrevious = true;
                             else if (dialogResult == DialogResult.No)
-                                nullable = new bool?(false);
+                                mergeWithPrevious = false;
                         }
-                        if (nullable.HasValue)
+                        if (mergeWithPrevious.HasValue)
                         {
-                            Bay bay1 = this.wall.Bays[nullable.Value ? index - 1 : index + 1];
+                            Bay neighbourBay = this.wall.Bays[mergeWithPrevious.Value ? index - 1 : index + 1];
                             // The merged width is the sum of both bays.
-                            double bayToBeSplit = bay1.Width + bay.Width;
+                            double mergedWidth = neighbourBay.Width + bay.Width;
                             // For side walls the removal happens through the roof bay, which
                             // removes the bay from both the front and rear walls, so the merged
                             // width is checked against a maximum first; a refused merge changes
                             // nothing.
-                            if (this.wall is SideWall && bayToBeSplit > ((SideWallBay)bay1).GetMaxWidthAfterRemovingBay() + 1E-05)
+                            if (this.wall is SideWall && mergedWidth > ((SideWallBay)neighbourBay).GetMaxWidthAfterRemovingBay() + Comparer.LengthTolerance)
                             {
-                                int num = (int)MessageBox.Show("Cannot merge with bay, the resulting bay width would exceed the maximum width.", "Cannot remove bay", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                                MessageBox.Show("Cannot merge with bay, the resulting bay width would exceed the maximum width.", "Cannot remove bay", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                             }
                             else
                             {
-                                if (nullable.Value)
+                                if (mergeWithPrevious.Value)
                                 {
                                     // Merging into the previous bay keeps its left edge, so its own
                                     // openings stay put. Only for side walls are the openings of the
                                     // opposite bay moved by the removed bay's width.
-                                    if (bay1 is SideWallBay)
+                                    if (neighbourBay is SideWallBay)
                                     {
-                                        foreach (FramedOpening framedOpening in ((Bay)((SideWallBay)bay1).OppositeBay).FramedOpenings)
+                                        foreach (FramedOpening framedOpening in ((SideWallBay)neighbourBay).OppositeBay.FramedOpenings)
                                             framedOpening.Offset += bay.EffectiveWidth;
                                     }
                                 }
@@ -693,32 +690,32 @@ namespace ALTENOR
                                     // Merging into the next bay moves that bay's left edge left by the
                                     // removed bay's effective width, so its openings shift right by
                                     // the same amount to stay in place.
-                                    foreach (FramedOpening framedOpening in bay1.FramedOpenings)
+                                    foreach (FramedOpening framedOpening in neighbourBay.FramedOpenings)
                                         framedOpening.Offset += bay.EffectiveWidth;
                                 }
                                 if (this.wall is SideWall)
                                 {
                                     RoofBay roofBay = ((SideWallBay)bay).RoofBay;
                                     this.wall.Building.RoofBays.Remove(roofBay);
-                                    bay1.Width = bayToBeSplit;
+                                    neighbourBay.Width = mergedWidth;
                                 }
                                 else
                                 {
-                                    EndWallBay bay2 = (EndWallBay)bay;
-                                    ((EndWall)this.wall).EndWallBays.Remove(bay2);
-                                    bay1.Width = bayToBeSplit;
+                                    EndWallBay endWallBay = (EndWallBay)bay;
+                                    ((EndWall)this.wall).EndWallBays.Remove(endWallBay);
+                                    neighbourBay.Width = mergedWidth;
                                 }
                             }
                         }
                     }
                 }
             }
-            this.UpdateNodes((ActiveList<ControlTreeNode>)this.wallItemsTreeView.Nodes);
+            this.UpdateNodes(this.wallItemsTreeView.Nodes);
         }
 
         private void ResetBayWidthConstraints()
         {
-            foreach (ControlTreeNode node in (ActiveList<ControlTreeNode>)this.wallItemsTreeView.Nodes)
+            foreach (ControlTreeNode node in this.wallItemsTreeView.Nodes)
                 ((BayControl)node.Control).ClearBayWidthConstraints();
         }
 
@@ -766,12 +763,12 @@ namespace ALTENOR
         {
             ControlTreeNode selectedNode = this.wallItemsTreeView.SelectedNode;
             Control control = selectedNode.Control;
-            ControlTreeNode selectedBayControlNode = (ControlTreeNode)null;
+            ControlTreeNode selectedBayControlNode = null;
             if (control is BayControl)
                 selectedBayControlNode = selectedNode;
             else if (control is FramedOpeningControl)
                 selectedBayControlNode = selectedNode.Parent;
-            else if (control is ALTENOR.Forms.WideOpeningControl)
+            else if (control is WideOpeningControl)
                 selectedBayControlNode = selectedNode.Parent;
             return selectedBayControlNode;
         }
@@ -780,17 +777,17 @@ namespace ALTENOR
           Bay bay,
           int unselectedFramedOpeningIndex)
         {
-            FramedOpening framedOpening = (FramedOpening)null;
+            FramedOpening framedOpening = null;
             if (this.wallItemsTreeView.SelectedNode != null)
             {
                 FramedOpeningControl control = this.wallItemsTreeView.SelectedNode.Control as FramedOpeningControl;
                 if (control != null)
                     framedOpening = control.FramedOpening;
             }
-            int num = unselectedFramedOpeningIndex;
+            int index = unselectedFramedOpeningIndex;
             if (framedOpening != null)
-                num = bay.FramedOpenings.IndexOf(framedOpening);
-            return num;
+                index = bay.FramedOpenings.IndexOf(framedOpening);
+            return index;
         }
 
         private void InsertFramedOpeningAtIndex(
@@ -808,7 +805,7 @@ namespace ALTENOR
           int framedOpeningIndex)
         {
             // Window defaults in metres: 0.9144 wide (3 ft), sill 0.9144, top 1.8288 (6 ft).
-            this.InsertFramedOpeningAtIndex(node, bayControl, framedOpeningIndex, 0.9144000000000001, 0.9144000000000001, 1.8288000000000002);
+            this.InsertFramedOpeningAtIndex(node, bayControl, framedOpeningIndex, 0.9144, 0.9144, 1.8288);
         }
 
         private void InsertFramedOpeningAtIndex(
@@ -822,38 +819,37 @@ namespace ALTENOR
             Bay bay = bayControl.Bay;
             if (this.building.IsWallOpen(bay.Wall))
             {
-                int num = (int)MessageBox.Show("Cannot add opening in open wall.", "Cannot add opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show("Cannot add opening in open wall.", "Cannot add opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
             else if (bay.IsOpen)
             {
-                int num = (int)MessageBox.Show("Cannot add opening in open bay.", "Cannot add opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show("Cannot add opening in open bay.", "Cannot add opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
             else
             {
-                double openingLeftMargin = bay.GetFramedOpeningLeftMargin();
                 // The free span runs from the left bay margin, or from 0.4572 m (18 in) past the
                 // previous opening, to the right margin, or to 0.4572 m before the next opening.
-                double num1 = framedOpeningIndex <= 0 ? bay.GetFramedOpeningLeftMargin2(false) : bay.FramedOpenings[framedOpeningIndex - 1].Right + 0.45720000000000005;
-                double num2 = bay.Width - bay.GetFramedOpeningRightMargin();
-                bool flag = true;
+                double freeStart = framedOpeningIndex <= 0 ? bay.GetFramedOpeningLeftMargin2(false) : bay.FramedOpenings[framedOpeningIndex - 1].Right + Bay.OpeningSpacing;
+                double freeEnd = bay.Width - bay.GetFramedOpeningRightMargin();
+                bool fits = true;
                 if (framedOpeningIndex < bay.FramedOpenings.Count)
-                    num2 = bay.FramedOpenings[framedOpeningIndex].Offset - 0.45720000000000005;
-                if (num2 - num1 + 1E-05 < width)
+                    freeEnd = bay.FramedOpenings[framedOpeningIndex].Offset - Bay.OpeningSpacing;
+                if (freeEnd - freeStart + Comparer.LengthTolerance < width)
                 {
                     // When the default width does not fit, it is rounded down to whole feet of the
                     // free span. Example: 2.0 m free is 6.56 ft, which gives 6 ft = 1.8288 m.
                     // Under 1 ft the opening is refused.
-                    width = Math.Floor((num2 - num1) * 3.280839895013123) * 0.3048;
-                    if (width + 1E-05 < 0.3048)
+                    width = Math.Floor((freeEnd - freeStart) * 3.280839895013123) * 0.3048;
+                    if (width + Comparer.LengthTolerance < 0.3048)
                     {
-                        int num3 = (int)MessageBox.Show("There is not enough free space to contain the framed opening", "Cannot add framed opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                        flag = false;
+                        MessageBox.Show("There is not enough free space to contain the framed opening", "Cannot add framed opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                        fits = false;
                     }
                 }
-                if (!flag)
+                if (!fits)
                     return;
                 FramedOpening opening = new FramedOpening();
-                opening.Offset = num1;
+                opening.Offset = freeStart;
                 opening.Width = width;
                 opening.Top = top;
                 opening.SillHeight = sillHeight;
@@ -862,14 +858,14 @@ namespace ALTENOR
                 bay.FramedOpenings.Insert(framedOpeningIndex, opening);
                 node.Expanded = true;
                 this.wallItemsTreeView.SelectedNode = this.GetNodeWithFramedOpening(opening);
-                this.UpdateNodes((ActiveList<ControlTreeNode>)this.wallItemsTreeView.Nodes);
+                this.UpdateNodes(this.wallItemsTreeView.Nodes);
             }
         }
 
         private ControlTreeNode GetNodeWithBay(Bay bay)
         {
-            ControlTreeNode nodeWithBay = (ControlTreeNode)null;
-            foreach (ControlTreeNode node in (ActiveList<ControlTreeNode>)this.wallItemsTreeView.Nodes)
+            ControlTreeNode nodeWithBay = null;
+            foreach (ControlTreeNode node in this.wallItemsTreeView.Nodes)
             {
                 if (node.Control is BayControl control && control.Bay == bay)
                 {
@@ -882,8 +878,8 @@ namespace ALTENOR
 
         private ControlTreeNode GetNodeWithFramedOpening(FramedOpening framedOpening)
         {
-            ControlTreeNode nodeWithFramedOpening = (ControlTreeNode)null;
-            foreach (ControlTreeNode node in (ActiveList<ControlTreeNode>)this.wallItemsTreeView.Nodes)
+            ControlTreeNode nodeWithFramedOpening = null;
+            foreach (ControlTreeNode node in this.wallItemsTreeView.Nodes)
             {
                 if (node.Control is BayControl)
                 {
@@ -902,14 +898,14 @@ namespace ALTENOR
 
         private ControlTreeNode GetNodeWithWideOpening(WideOpening wideOpening)
         {
-            ControlTreeNode nodeWithWideOpening = (ControlTreeNode)null;
-            foreach (ControlTreeNode node in (ActiveList<ControlTreeNode>)this.wallItemsTreeView.Nodes)
+            ControlTreeNode nodeWithWideOpening = null;
+            foreach (ControlTreeNode node in this.wallItemsTreeView.Nodes)
             {
                 if (node.Control is BayControl)
                 {
                     foreach (ControlTreeNode child in node.Children)
                     {
-                        if (child.Control is ALTENOR.Forms.WideOpeningControl wideOpeningControl && wideOpeningControl.WideOpening == wideOpening)
+                        if (child.Control is WideOpeningControl wideOpeningControl && wideOpeningControl.WideOpening == wideOpening)
                         {
                             nodeWithWideOpening = child;
                             break;
@@ -927,41 +923,41 @@ namespace ALTENOR
             Bay bay = ((BayControl)this.GetSelectedBayControlNode().Control).Bay;
             if (!(bay is EndWallBay))
             {
-                int num1 = (int)MessageBox.Show("Cannot add wide opening in side wall of building.", "Cannot add wide opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show("Cannot add wide opening in side wall of building.", "Cannot add wide opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
             else if (this.building.IsWallOpen(bay.Wall))
             {
-                int num2 = (int)MessageBox.Show("Cannot add wide opening in open wall.", "Cannot add wide opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show("Cannot add wide opening in open wall.", "Cannot add wide opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
             else if (bay.IsOpen)
             {
-                int num3 = (int)MessageBox.Show("Cannot add wide opening in open bay.", "Cannot add wide opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show("Cannot add wide opening in open bay.", "Cannot add wide opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
             else if (((EndWallBay)bay).WideOpening != null)
             {
-                int num4 = (int)MessageBox.Show("Cannot add wide opening, there is already a wide opening in the bay.", "Cannot add wide opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show("Cannot add wide opening, there is already a wide opening in the bay.", "Cannot add wide opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
             else if (bay.FramedOpenings.Count > 0)
             {
-                int num5 = (int)MessageBox.Show("Cannot add wide opening, there are framed openings in the bay.", "Cannot add wide opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show("Cannot add wide opening, there are framed openings in the bay.", "Cannot add wide opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
-            else if (bay.EffectiveWidth + 1E-05 < 6.096)
+            else if (bay.EffectiveWidth + Comparer.LengthTolerance < WideOpening.MinBayWidth)
             {
-                UnitConverter distanceUnitConverter = ((UnitConverterProvider)this.jobPresentation).DistanceUnitConverter;
-                int num6 = (int)MessageBox.Show("Cannot add wide opening, opening must be wider than " + distanceUnitConverter.ToTargetUnitString(6.096) + ".", "Cannot add wide opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                UnitConverter distanceUnitConverter = this.jobPresentation.DistanceUnitConverter;
+                MessageBox.Show("Cannot add wide opening, opening must be wider than " + distanceUnitConverter.ToTargetUnitString(WideOpening.MinBayWidth) + ".", "Cannot add wide opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
-            else if (bay.EffectiveWidth - 1E-05 > 24.384)
+            else if (bay.EffectiveWidth - Comparer.LengthTolerance > WideOpening.MaxBayWidth)
             {
-                UnitConverter distanceUnitConverter = ((UnitConverterProvider)this.jobPresentation).DistanceUnitConverter;
-                int num7 = (int)MessageBox.Show("Cannot add wide opening, opening width may be at most " + distanceUnitConverter.ToTargetUnitString(24.384) + ".", "Cannot add wide opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                UnitConverter distanceUnitConverter = this.jobPresentation.DistanceUnitConverter;
+                MessageBox.Show("Cannot add wide opening, opening width may be at most " + distanceUnitConverter.ToTargetUnitString(WideOpening.MaxBayWidth) + ".", "Cannot add wide opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
             else if (bay.GetFramedOpeningLeftMargin2(false) > 0.0)
             {
-                int num8 = (int)MessageBox.Show("Cannot add wide opening because of a required space on the left side of the bay.", "Cannot add wide opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show("Cannot add wide opening because of a required space on the left side of the bay.", "Cannot add wide opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
             else if (bay.GetFramedOpeningRightMargin2(false) > 0.0)
             {
-                int num9 = (int)MessageBox.Show("Cannot add wide opening because of a required space on the right side of the bay.", "Cannot add wide opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show("Cannot add wide opening because of a required space on the right side of the bay.", "Cannot add wide opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
             else
             {
@@ -976,7 +972,7 @@ namespace ALTENOR
                 // roof still passes.
                 if (3.04799 > bay.GetOpeningMaxHeight(0.0, bay.EffectiveWidth, wideOpening.WedgeSize + wideOpening.HeadRoom))
                 {
-                    int num10 = (int)MessageBox.Show("The roof doesn't leave enough room to add a wide opening.", "Cannot add wide opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    MessageBox.Show("The roof doesn't leave enough room to add a wide opening.", "Cannot add wide opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
                 else
                 {
@@ -993,15 +989,15 @@ namespace ALTENOR
             // Any open popup is closed and disposed before a new one is made, so hover and click
             // never leave two open.
             this.CloseTooltip();
-            this.tooltip = new ALTENOR.Forms.Popup((Control)new BaysAndOpeningsTooltip());
-            this.tooltip.Show((Control)this, this.helpToolStripButton.Bounds);
+            this.tooltip = new Popup(new BaysAndOpeningsTooltip());
+            this.tooltip.Show(this, this.helpToolStripButton.Bounds);
         }
 
         private void helpToolStripButton_MouseHover(object sender, EventArgs e)
         {
             this.CloseTooltip();
-            this.tooltip = new ALTENOR.Forms.Popup((Control)new BaysAndOpeningsTooltip());
-            this.tooltip.Show((Control)this, this.helpToolStripButton.Bounds);
+            this.tooltip = new Popup(new BaysAndOpeningsTooltip());
+            this.tooltip.Show(this, this.helpToolStripButton.Bounds);
         }
 
         private void helpToolStripButton_MouseLeave(object sender, EventArgs e) => this.CloseTooltip();
@@ -1012,7 +1008,7 @@ namespace ALTENOR
                 return;
             this.tooltip.Close();
             this.tooltip.Dispose();
-            this.tooltip = (ALTENOR.Forms.Popup)null;
+            this.tooltip = null;
         }
 
         protected override void Dispose(bool disposing)
@@ -1039,34 +1035,34 @@ namespace ALTENOR
             this.buildingSideToolStripComboBox = new ToolStripComboBox();
             this.helpToolStripButton = new ToolStripButton();
             this.panel = new Panel();
-            this.wallItemsTreeView = new ALTENOR.Forms.ControlTreeView();
+            this.wallItemsTreeView = new ControlTreeView();
             this.toolStrip.SuspendLayout();
             this.panel.SuspendLayout();
             this.SuspendLayout();
             this.toolStrip.AllowMerge = false;
             this.toolStrip.GripMargin = new Padding(0);
             this.toolStrip.GripStyle = ToolStripGripStyle.Hidden;
-            this.toolStrip.Items.AddRange(new ToolStripItem[7]
+            this.toolStrip.Items.AddRange(new ToolStripItem[]
             {
-            (ToolStripItem) this.insertBayToolStripSplitButton,
-            (ToolStripItem) this.insertFramedOpeningToolStripSplitButton,
-            (ToolStripItem) this.insertWindowOpeningToolStripSplitButton,
-            (ToolStripItem) this.addWideOpeningToolStripMenuItem,
-            (ToolStripItem) this.deleteToolStripButton,
-            (ToolStripItem) this.buildingSideToolStripComboBox,
-            (ToolStripItem) this.helpToolStripButton
+            this.insertBayToolStripSplitButton,
+            this.insertFramedOpeningToolStripSplitButton,
+            this.insertWindowOpeningToolStripSplitButton,
+            this.addWideOpeningToolStripMenuItem,
+            this.deleteToolStripButton,
+            this.buildingSideToolStripComboBox,
+            this.helpToolStripButton
             });
             this.toolStrip.LayoutStyle = ToolStripLayoutStyle.HorizontalStackWithOverflow;
             this.toolStrip.Location = new Point(0, 0);
             this.toolStrip.Name = "toolStrip";
             this.toolStrip.Size = new Size(564, 25);
             this.toolStrip.TabIndex = 0;
-            this.insertBayToolStripSplitButton.DropDownItems.AddRange(new ToolStripItem[2]
+            this.insertBayToolStripSplitButton.DropDownItems.AddRange(new ToolStripItem[]
             {
-            (ToolStripItem) this.insertBayLeftToolStripMenuItem,
-            (ToolStripItem) this.insertBayRightToolStripMenuItem
+            this.insertBayLeftToolStripMenuItem,
+            this.insertBayRightToolStripMenuItem
             });
-            this.insertBayToolStripSplitButton.Image = (Image)Resources.Add16;
+            this.insertBayToolStripSplitButton.Image = Resources.Add16;
             this.insertBayToolStripSplitButton.ImageTransparentColor = Color.Magenta;
             this.insertBayToolStripSplitButton.Name = "insertBayToolStripSplitButton";
             this.insertBayToolStripSplitButton.Size = new Size(58, 22);
@@ -1080,13 +1076,13 @@ namespace ALTENOR
             this.insertBayRightToolStripMenuItem.Size = new Size(153, 22);
             this.insertBayRightToolStripMenuItem.Text = "Insert bay right";
             this.insertBayRightToolStripMenuItem.Click += new EventHandler(this.insertBayAfterToolStripButton_Click);
-            this.insertFramedOpeningToolStripSplitButton.DropDownItems.AddRange(new ToolStripItem[2]
+            this.insertFramedOpeningToolStripSplitButton.DropDownItems.AddRange(new ToolStripItem[]
             {
-            (ToolStripItem) this.insertFramedOpeningLeftToolStripMenuItem,
-            (ToolStripItem) this.insertFramedOpeningRightToolStripMenuItem
+            this.insertFramedOpeningLeftToolStripMenuItem,
+            this.insertFramedOpeningRightToolStripMenuItem
             });
             this.insertFramedOpeningToolStripSplitButton.Enabled = false;
-            this.insertFramedOpeningToolStripSplitButton.Image = (Image)Resources.Add16;
+            this.insertFramedOpeningToolStripSplitButton.Image = Resources.Add16;
             this.insertFramedOpeningToolStripSplitButton.ImageTransparentColor = Color.Magenta;
             this.insertFramedOpeningToolStripSplitButton.Name = "insertFramedOpeningToolStripSplitButton";
             this.insertFramedOpeningToolStripSplitButton.Size = new Size(112, 22);
@@ -1100,13 +1096,13 @@ namespace ALTENOR
             this.insertFramedOpeningRightToolStripMenuItem.Size = new Size(206, 22);
             this.insertFramedOpeningRightToolStripMenuItem.Text = "Insert door opening right";
             this.insertFramedOpeningRightToolStripMenuItem.Click += new EventHandler(this.insertFramedOpeningAfterToolStripButton_Click);
-            this.insertWindowOpeningToolStripSplitButton.DropDownItems.AddRange(new ToolStripItem[2]
+            this.insertWindowOpeningToolStripSplitButton.DropDownItems.AddRange(new ToolStripItem[]
             {
-            (ToolStripItem) this.insertWindowOpeningLeftToolStripMenuItem,
-            (ToolStripItem) this.insertWindowOpeningRightToolStripMenuItem
+            this.insertWindowOpeningLeftToolStripMenuItem,
+            this.insertWindowOpeningRightToolStripMenuItem
             });
             this.insertWindowOpeningToolStripSplitButton.Enabled = false;
-            this.insertWindowOpeningToolStripSplitButton.Image = (Image)Resources.Add16;
+            this.insertWindowOpeningToolStripSplitButton.Image = Resources.Add16;
             this.insertWindowOpeningToolStripSplitButton.ImageTransparentColor = Color.Magenta;
             this.insertWindowOpeningToolStripSplitButton.Name = "insertWindowOpeningToolStripSplitButton";
             this.insertWindowOpeningToolStripSplitButton.Size = new Size(130, 22);
@@ -1121,7 +1117,7 @@ namespace ALTENOR
             this.insertWindowOpeningRightToolStripMenuItem.Text = "Insert window opening right";
             this.insertWindowOpeningRightToolStripMenuItem.Click += new EventHandler(this.insertWindowOpeningRightToolStripMenuItem_Click);
             this.addWideOpeningToolStripMenuItem.Enabled = false;
-            this.addWideOpeningToolStripMenuItem.Image = (Image)Resources.Add16;
+            this.addWideOpeningToolStripMenuItem.Image = Resources.Add16;
             this.addWideOpeningToolStripMenuItem.ImageTransparentColor = Color.Magenta;
             this.addWideOpeningToolStripMenuItem.Name = "addWideOpeningToolStripMenuItem";
             this.addWideOpeningToolStripMenuItem.Size = new Size(101, 22);
@@ -1129,7 +1125,7 @@ namespace ALTENOR
             this.addWideOpeningToolStripMenuItem.Click += new EventHandler(this.addWideOpeningToolStripMenuItem_Click);
             this.deleteToolStripButton.DisplayStyle = ToolStripItemDisplayStyle.Image;
             this.deleteToolStripButton.Enabled = false;
-            this.deleteToolStripButton.Image = (Image)Resources.Delete16;
+            this.deleteToolStripButton.Image = Resources.Delete16;
             this.deleteToolStripButton.ImageTransparentColor = Color.Magenta;
             this.deleteToolStripButton.Name = "deleteToolStripButton";
             this.deleteToolStripButton.Size = new Size(23, 22);
@@ -1139,7 +1135,7 @@ namespace ALTENOR
             this.buildingSideToolStripComboBox.Name = "buildingSideToolStripComboBox";
             this.buildingSideToolStripComboBox.Size = new Size(75, 23);
             this.helpToolStripButton.DisplayStyle = ToolStripItemDisplayStyle.Image;
-            this.helpToolStripButton.Image = (Image)Resources.Help16;
+            this.helpToolStripButton.Image = Resources.Help16;
             this.helpToolStripButton.ImageTransparentColor = Color.Magenta;
             this.helpToolStripButton.Name = "helpToolStripButton";
             this.helpToolStripButton.Size = new Size(23, 22);
@@ -1147,7 +1143,7 @@ namespace ALTENOR
             this.helpToolStripButton.MouseLeave += new EventHandler(this.helpToolStripButton_MouseLeave);
             this.helpToolStripButton.MouseHover += new EventHandler(this.helpToolStripButton_MouseHover);
             this.panel.AutoScroll = true;
-            this.panel.Controls.Add((Control)this.wallItemsTreeView);
+            this.panel.Controls.Add(this.wallItemsTreeView);
             this.panel.Dock = DockStyle.Fill;
             this.panel.Location = new Point(0, 25);
             this.panel.Margin = new Padding(0);
@@ -1158,15 +1154,15 @@ namespace ALTENOR
             this.wallItemsTreeView.Margin = new Padding(0);
             this.wallItemsTreeView.Multiselect = false;
             this.wallItemsTreeView.Name = "wallItemsTreeView";
-            this.wallItemsTreeView.SelectedNode = (ControlTreeNode)null;
+            this.wallItemsTreeView.SelectedNode = null;
             this.wallItemsTreeView.Size = new Size(564, 161);
             this.wallItemsTreeView.TabIndex = 0;
             this.wallItemsTreeView.NodeSelected += new NodeSelectedEventHandler(this.wallItemsTreeView_NodeSelected);
             this.AutoScaleDimensions = new SizeF(6f, 13f);
             this.AutoScaleMode = AutoScaleMode.Font;
             this.BackColor = SystemColors.ControlLightLight;
-            this.Controls.Add((Control)this.panel);
-            this.Controls.Add((Control)this.toolStrip);
+            this.Controls.Add(this.panel);
+            this.Controls.Add(this.toolStrip);
             this.Name = "WallControl";
             this.Size = new Size(564, 186);
             this.toolStrip.ResumeLayout(false);
