@@ -829,7 +829,7 @@ namespace ALTENOR
             {
                 // The free span runs from the left bay margin, or from 0.4572 m (18 in) past the
                 // previous opening, to the right margin, or to 0.4572 m before the next opening.
-                double freeStart = framedOpeningIndex <= 0 ? bay.GetFramedOpeningLeftMargin2(false) : bay.FramedOpenings[framedOpeningIndex - 1].Right + Bay.OpeningSpacing;
+                double freeStart = framedOpeningIndex <= 0 ? bay.GetFramedOpeningLeftMargin(false) : bay.FramedOpenings[framedOpeningIndex - 1].Right + Bay.OpeningSpacing;
                 double freeEnd = bay.Width - bay.GetFramedOpeningRightMargin();
                 bool fits = true;
                 if (framedOpeningIndex < bay.FramedOpenings.Count)
@@ -951,11 +951,11 @@ namespace ALTENOR
                 UnitConverter distanceUnitConverter = this.jobPresentation.DistanceUnitConverter;
                 MessageBox.Show("Cannot add wide opening, opening width may be at most " + distanceUnitConverter.ToTargetUnitString(WideOpening.MaxBayWidth) + ".", "Cannot add wide opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
-            else if (bay.GetFramedOpeningLeftMargin2(false) > 0.0)
+            else if (bay.GetFramedOpeningLeftMargin(false) > 0.0)
             {
                 MessageBox.Show("Cannot add wide opening because of a required space on the left side of the bay.", "Cannot add wide opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
-            else if (bay.GetFramedOpeningRightMargin2(false) > 0.0)
+            else if (bay.GetFramedOpeningRightMargin(false) > 0.0)
             {
                 MessageBox.Show("Cannot add wide opening because of a required space on the right side of the bay.", "Cannot add wide opening", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }

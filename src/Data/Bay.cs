@@ -132,23 +132,23 @@ namespace ALTENOR.Data
 
         public double GetFramedOpeningLeftMargin()
         {
-            return this.GetFramedOpeningLeftMargin2(false);
+            return this.GetFramedOpeningLeftMargin(false);
         }
 
         /// <summary>
         /// Only a bay at the wall's left corner has one; ignoreCorner measures the bay as if alone.
         /// </summary>
-        public double GetFramedOpeningLeftMargin2(bool ignoreCorner)
+        public double GetFramedOpeningLeftMargin(bool ignoreCorner)
         {
             return this.GetCornerMargin(ignoreCorner, true);
         }
 
         public double GetFramedOpeningRightMargin()
         {
-            return this.GetFramedOpeningRightMargin2(false);
+            return this.GetFramedOpeningRightMargin(false);
         }
 
-        public double GetFramedOpeningRightMargin2(bool ignoreCorner)
+        public double GetFramedOpeningRightMargin(bool ignoreCorner)
         {
             return this.GetCornerMargin(ignoreCorner, false);
         }
