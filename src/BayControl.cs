@@ -136,12 +136,12 @@ namespace ALTENOR {
 			// End walls get only a floor and no ceiling. Other walls are held between two fixed
 			// bounds, in metres like the other Metric values.
 			if (this.wall is EndWall) {
-				this.bayWidthUpDown.MetricMin = 0.3048;
+				this.bayWidthUpDown.MetricMin = EndWall.MinBayWidth;
 				this.bayWidthUpDown.MetricMax = Double.PositiveInfinity;
 			}
 			else {
-				this.bayWidthUpDown.MetricMin = 3.048;
-				this.bayWidthUpDown.MetricMax = 9.144;
+				this.bayWidthUpDown.MetricMin = SideWall.MinBayWidth;
+				this.bayWidthUpDown.MetricMax = SideWall.MaxBayWidth;
 			}
 		}
 

@@ -461,10 +461,10 @@ namespace ALTENOR
             double minOffset, maxOffset;
             bay.Wall.GetFramedOpeningOffsetConstraints(framedOpening, out minOffset, out maxOffset);
             double centeredOffset = 0.5 * (leftBound + rightBound - framedOpening.Width);
-            // A tolerance of 1e-05 keeps rounding error from rejecting an offset that lies exactly
+            // The length tolerance keeps rounding error from rejecting an offset that lies exactly
             // on a limit.
-            if (centeredOffset + 1e-05 < minOffset ||
-                centeredOffset - 1e-05 > maxOffset)
+            if (centeredOffset + Data.Comparer.LengthTolerance < minOffset ||
+                centeredOffset - Data.Comparer.LengthTolerance > maxOffset)
             {
                 MessageBox.Show("Cannot center the opening since it would violate the offset constraints.",
                     "Cannot center opening", MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -544,7 +544,7 @@ namespace ALTENOR
 			// Increase revision for the job that is put inside the JobPresentation
 			// One revision earlier is going to be the same job for IsJobDirty to work
 			// (JobPresentation.Revision is set by the constructor)
-			Job jobNewRevision = (Job) job.CreateNewRevision();
+			Job jobNewRevision = job.CreateNewRevision();
 			jobNewRevision.Activate();
 			jobPresentation = new JobPresentation(jobNewRevision, job, user, userLogin, sessionKey);
 		}
@@ -1379,7 +1379,7 @@ namespace ALTENOR
 			{
 				if (MessageBox.Show("Job with job number " + job.JobNumber + " has no buildings associated with it. " + Environment.NewLine + "Choose Ok to open the job and add a default building. " + Environment.NewLine + "Click Cancel to not open the job.", "Job has no defined building yet", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.OK)
 				{
-                    Job jobNewRevision = (Job) job.CreateNewRevision();
+                    Job jobNewRevision = job.CreateNewRevision();
 					Building building = BuildingFactory.CreateDefaultBuilding();
 					jobNewRevision.Buildings.Add(new JobBuilding(building));
                     
@@ -1407,7 +1407,7 @@ namespace ALTENOR
 			}
 			else
 			{
-				OpenNewWindowInNewAppDomain((Job) job.CreateNewRevision(), job, job.ValidEnd == DateTimeUtil.SqlDateTimeMax);
+				OpenNewWindowInNewAppDomain(job.CreateNewRevision(), job, job.ValidEnd == DateTimeUtil.SqlDateTimeMax);
 			}
 		}
 		#endregion
@@ -1592,7 +1592,7 @@ namespace ALTENOR
 		private void duplicateJobForSameCustomerToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			// Create a new job copy from the current one
-			Job duplicateJob = (Job) jobPresentation.Job.CreateNewRevision();
+			Job duplicateJob = jobPresentation.Job.CreateNewRevision();
 			// Get rid of quote, job cost calculations
 			duplicateJob.JobQuote = new JobQuote();
 			duplicateJob.JobCompanyInfoCollection.Clear();
@@ -1627,7 +1627,7 @@ namespace ALTENOR
 			PersonnelT userSalesPersonnelT = user as PersonnelT;
 
 			// Create a new job copy from the current one
-			Job duplicateJob = (Job) jobPresentation.Job.CreateNewRevision();
+			Job duplicateJob = jobPresentation.Job.CreateNewRevision();
 			// Get rid of quote, job cost calculations
 			duplicateJob.JobQuote = new JobQuote();
 
@@ -1974,7 +1974,7 @@ namespace ALTENOR
 									CustomerInfoForm form = new CustomerInfoForm(customer);
 									if (form.ShowDialog() == DialogResult.OK)
 									{
-										customer = (Customer) customer.CreateNewRevision();
+										customer = customer.CreateNewRevision();
 										// Keep the site person pointing to the customer when they were the same
 										if(jobPresentation.Job.Customer == jobPresentation.Job.SitePerson)
 										{
@@ -1998,7 +1998,7 @@ namespace ALTENOR
 									// If there was some kind of unhandled race condition, then simply reopen the job
 									// again, but this time reload the already saved job from the server.
 								{
-                                    jobPresentation.SetJob((Job)savedJob.CreateNewRevision(), savedJob, true);
+                                    jobPresentation.SetJob(savedJob.CreateNewRevision(), savedJob, true);
 								}
 							}
 						}
@@ -2017,7 +2017,7 @@ namespace ALTENOR
 					}
 					else if (savedJob != null && savedJob.Revision != jobPresentation.Job.Revision)
 					{
-                        jobPresentation.SetJob((Job)savedJob.CreateNewRevision(), savedJob, true);
+                        jobPresentation.SetJob(savedJob.CreateNewRevision(), savedJob, true);
 						jobSavedSuccessfully = true;
 					}
 				}
