@@ -113,8 +113,8 @@ namespace ALTENOR
                 int top;
                 // Precondition: the anchor must have a parent, because its Location is relative to
                 // that parent.
-                Point point = this.anchorControl.Parent.PointToScreen(this.anchorControl.Location);
-                if (point.X + this.Width > screen.WorkingArea.Right)
+                Point anchorTopLeft = this.anchorControl.Parent.PointToScreen(this.anchorControl.Location);
+                if (anchorTopLeft.X + this.Width > screen.WorkingArea.Right)
                 {
                     // Near the right edge of the working area the popup is shifted left so it
                     // stays fully on screen.
@@ -122,18 +122,18 @@ namespace ALTENOR
                 }
                 else
                 {
-                    left = point.X;
+                    left = anchorTopLeft.X;
                 }
-                Point point3 = this.anchorControl.Parent.PointToScreen(new Point(this.anchorControl.Right, this.anchorControl.Bottom));
-                if (point3.Y + this.Height > screen.WorkingArea.Bottom)
+                Point anchorBottomRight = this.anchorControl.Parent.PointToScreen(new Point(this.anchorControl.Right, this.anchorControl.Bottom));
+                if (anchorBottomRight.Y + this.Height > screen.WorkingArea.Bottom)
                 {
                     // When there is no room below the anchor, the popup opens above it, one pixel
                     // clear of its top edge.
-                    top = (point.Y - this.Height) - 1;
+                    top = (anchorTopLeft.Y - this.Height) - 1;
                 }
                 else
                 {
-                    top = point3.Y;
+                    top = anchorBottomRight.Y;
                 }
                 this.Location = new Point(left, top);
             }
@@ -145,11 +145,11 @@ namespace ALTENOR
             // popup.
             if (!readOnly)
             {
-                ColorBox label = (ColorBox)sender;
-                this.color = (NamedColor)label.Tag;
+                ColorBox colorBox = (ColorBox)sender;
+                this.color = (NamedColor)colorBox.Tag;
                 foreach (ColorBox cb in colorBoxes)
                 {
-                    cb.Selected = (label == cb);
+                    cb.Selected = (colorBox == cb);
                 }
                 // Subscribers are told of the new colour before DialogResult is set and the form
                 // closes.

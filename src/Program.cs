@@ -121,20 +121,20 @@ namespace ALTENOR
             {
                 // Stored values are CryptoCore-encrypted strings. "tgb" must decrypt to text that
                 // bool.Parse accepts, as written by remember.ToString() below.
-                string rtg = (string)key.GetValue("rtg");
-                if (rtg != null)
+                string storedDealerCode = (string)key.GetValue("rtg");
+                if (storedDealerCode != null)
                 {
-                    dealerCode = new string(cryptoCore.DecryptString(rtg));
+                    dealerCode = new string(cryptoCore.DecryptString(storedDealerCode));
                 }
-                string asl = (string)key.GetValue("asl");
-                if (asl != null)
+                string storedUserName = (string)key.GetValue("asl");
+                if (storedUserName != null)
                 {
-                    userName = new string(cryptoCore.DecryptString(asl));
+                    userName = new string(cryptoCore.DecryptString(storedUserName));
                 }
-                string tgb = (string)key.GetValue("tgb");
-                if (tgb != null)
+                string storedRemember = (string)key.GetValue("tgb");
+                if (storedRemember != null)
                 {
-                    remember = bool.Parse(new string(cryptoCore.DecryptString(tgb)));
+                    remember = bool.Parse(new string(cryptoCore.DecryptString(storedRemember)));
                 }
             }
             bool rememberLogin;
@@ -230,15 +230,12 @@ namespace ALTENOR
             // must be tested first.
             if (ApplicationDeployment.IsNetworkDeployed && ApplicationDeployment.CurrentDeployment.IsFirstRun) // adds DORVERIO shortcut on Desktop for clickonce installations
             {
-                Assembly asm = Assembly.GetExecutingAssembly();
                 string productName = "DORVERIO";
 
                 string shortcutName = "DORVERIO";
 
-                string desktopPath = string.Empty;
-                desktopPath = string.Concat(Environment.GetFolderPath(Environment.SpecialFolder.Desktop), "\\", shortcutName, ".appref-ms");
-                string shortcutPath = string.Empty;
-                shortcutPath = string.Concat(Environment.GetFolderPath(
+                string desktopPath = string.Concat(Environment.GetFolderPath(Environment.SpecialFolder.Desktop), "\\", shortcutName, ".appref-ms");
+                string shortcutPath = string.Concat(Environment.GetFolderPath(
                     Environment.SpecialFolder.Programs), "\\", productName, "\\", shortcutName, ".appref-ms");
                 try
                 {
