@@ -1,14 +1,6 @@
 namespace ALTENOR {
 	using System;
 	
-	
-	using System.Windows.Forms;
-	
-	
-	using ALTENOR.Data;
-	
-	using WeifenLuo.WinFormsUI.Docking;
-	
 	/// <summary>
 	/// Layout must match the Win32 FLASHWINFO struct; cbSize must equal Marshal.SizeOf of this
 	/// struct.
