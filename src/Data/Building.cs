@@ -168,9 +168,9 @@ namespace ALTENOR.Data
                     }
                     // Where that leaves a roof bay outside the side-wall bay limits, the length is
                     // shared equally over the count nearest the present one that fits them.
-                    if (this.roofBays.Any(roofBay => roofBay.Width < SideWall.MinBayWidth - 1E-05 || roofBay.Width > SideWall.MaxBayWidth + 1E-05))
+                    if (this.roofBays.Any(roofBay => roofBay.Width < SideWall.MinBayWidth - Comparer.LengthTolerance || roofBay.Width > SideWall.MaxBayWidth + Comparer.LengthTolerance))
                     {
-                        int count = Math.Max(1, Math.Min(Math.Max(this.roofBays.Count, (int)Math.Ceiling(value / SideWall.MaxBayWidth - 1E-05)), (int)Math.Floor(value / SideWall.MinBayWidth + 1E-05)));
+                        int count = Math.Max(1, Math.Min(Math.Max(this.roofBays.Count, (int)Math.Ceiling(value / SideWall.MaxBayWidth - Comparer.LengthTolerance)), (int)Math.Floor(value / SideWall.MinBayWidth + Comparer.LengthTolerance)));
                         while (this.roofBays.Count > count)
                         {
                             this.roofBays.RemoveAt(this.roofBays.Count - 1);

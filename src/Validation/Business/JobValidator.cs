@@ -9,15 +9,6 @@ namespace ALTENOR.Validation.Business
     /// </summary>
     public static class JobValidator
     {
-        /// <summary>
-        /// The free space an opening in an end wall's first or last bay must keep from the
-        /// building's corner: 18 in, as WallControl keeps between neighbouring openings.
-        /// </summary>
-        private const double MinimumCornerClearance = 0.4572;
-
-        /// <summary>Lengths closer than this count as equal (rounding of unit conversions).</summary>
-        private const double Tolerance = 1e-05;
-
         /// <summary>Appends the problems of the job to errors.</summary>
         public static void Validate(ValidationContext context, Job job, List<ValidationError> errors)
         {
@@ -93,7 +84,7 @@ namespace ALTENOR.Validation.Business
             foreach (FramedOpening framedOpening in bay.FramedOpenings)
             {
                 // An opening without a size can be neither drawn nor priced, so it stops the quote.
-                if (framedOpening.Width <= Tolerance || framedOpening.Top - framedOpening.SillHeight <= Tolerance)
+                if (framedOpening.Width <= Comparer.LengthTolerance || framedOpening.Top - framedOpening.SillHeight <= Comparer.LengthTolerance)
                 {
                     errors.Add(new ValidationError(ValidationErrorCode.OpeningHasNoDimensions, ValidationErrorLevel.FatalError, new ValidationTarget(ValidationTargetType.FramedOpening), framedOpening));
                 }
@@ -124,7 +115,7 @@ namespace ALTENOR.Validation.Business
             {
                 foreach (FramedOpening framedOpening in firstBay.FramedOpenings)
                 {
-                    if (framedOpening.Offset < MinimumCornerClearance - Tolerance)
+                    if (framedOpening.Offset < Bay.CornerMargin - Comparer.LengthTolerance)
                     {
                         errors.Add(new ValidationError(ValidationErrorCode.OpeningTooCloseToLeftOrRightWall, ValidationErrorLevel.Error, new ValidationTarget(ValidationTargetType.Bay), firstBay));
                         break;
@@ -135,7 +126,7 @@ namespace ALTENOR.Validation.Business
             {
                 foreach (FramedOpening framedOpening in lastBay.FramedOpenings)
                 {
-                    if (lastBay.Width - framedOpening.Right < MinimumCornerClearance - Tolerance)
+                    if (lastBay.Width - framedOpening.Right < Bay.CornerMargin - Comparer.LengthTolerance)
                     {
                         errors.Add(new ValidationError(ValidationErrorCode.OpeningTooCloseToLeftOrRightWall, ValidationErrorLevel.Error, new ValidationTarget(ValidationTargetType.Bay), lastBay));
                         break;
